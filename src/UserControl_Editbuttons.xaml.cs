@@ -1,0 +1,122 @@
+using System;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Runtime.CompilerServices;
+using System.ComponentModel;
+
+namespace InterconnectMapper
+{
+    public partial class UserControl_Editbuttons : UserControl, INotifyPropertyChanged
+    {
+        /// <summary>
+        /// Receives the action of each clicked button; while it is null, clicks do nothing. Its
+        /// return value is ignored.
+        /// </summary>
+        public Func<EditbuttonActions, int> callback = null;
+        /// <summary>
+        /// Each button is shown only if its name occurs in Selectors; otherwise it is collapsed and
+        /// takes no space.
+        /// </summary>
+        public Visibility replace_visibility
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                if (Selectors.Contains("replace")) return System.Windows.Visibility.Visible; else return System.Windows.Visibility.Collapsed;
+            }
+        }
+        public Visibility add_visibility
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                if (Selectors.Contains("add")) return System.Windows.Visibility.Visible; else return System.Windows.Visibility.Collapsed;
+            }
+        }
+        public Visibility addatend_visibility
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                if (Selectors.Contains("addAtEnd")) return System.Windows.Visibility.Visible; else return System.Windows.Visibility.Collapsed;
+            }
+        }
+        public Visibility check_visibility
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                if (Selectors.Contains("check")) return System.Windows.Visibility.Visible; else return System.Windows.Visibility.Collapsed;
+            }
+        }
+
+        public string Selectors
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                object it = GetValue(Selectors_Property);
+                // With no default metadata registered, an unset property reads as null, and the
+                // control then shows Replace and Add.
+                if (it == null) return "replace,add";
+                return (string)it;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                SetValue(Selectors_Property, value);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public UserControl_Editbuttons()
+        {
+            InitializeComponent();
+            // Lets the bindings in the XAML resolve against this control's own visibility
+            // properties.
+            this.DataContext = this;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void _replace(object sender, RoutedEventArgs e)
+        {
+            if (callback != null) callback(EditbuttonActions.ACTION_replace);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void _add(object sender, RoutedEventArgs e)
+        {
+            if (callback != null) callback(EditbuttonActions.ACTION_add);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void _addAtEnd(object sender, RoutedEventArgs e)
+        {
+            if (callback != null) callback(EditbuttonActions.ACTION_addAtEnd);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void _check(object sender, RoutedEventArgs e)
+        {
+            if (callback != null) callback(EditbuttonActions.ACTION_check);
+        }
+
+        /// <summary>
+        /// Holds button names such as "replace,add,check"; the visibility getters only test whether
+        /// each name occurs in the string.
+        /// </summary>
+        public static readonly DependencyProperty Selectors_Property = DependencyProperty.Register("Selectors", typeof(string), typeof(UserControl_Editbuttons));
+
+
+        public event PropertyChangedEventHandler PropertyChanged;
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnPropertyChanged(string name)
+        {
+            if (PropertyChanged != null)
+            {
+                PropertyChanged(this, new PropertyChangedEventArgs(name));
+            }
+        }
+    }
+}

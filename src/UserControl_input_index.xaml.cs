@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Input;
+using System.Windows.Media;
+
+namespace InterconnectMapper
+{
+    /// <summary>
+    /// Interaction logic for UserControl_input_index.xaml
+    /// </summary>
+    public partial class UserControl_input_index : UserControl_input_base
+    {
+        /// <summary>
+        /// Defaults to receiver until the Loaded handler finds a sender editor among the ancestors.
+        /// </summary>
+        bool _IsInSender = false;
+        string _index;
+
+        private plant Plant { get { return MainWindow.Plant; } }
+        /// <summary>
+        /// Returns null unless the application's main window is a MainWindow, because of the cast.
+        /// </summary>
+        private MainWindow mainWindow { get { return (MainWindow)System.Windows.Application.Current.MainWindow; } }
+        private bool IsInSender { get { return _IsInSender; } set { _IsInSender = value; } }
+
+        public UserControl_input_index()
+        {
+            InitializeComponent();
+            theIndex.DataContext = this;
+        }
+
+        public string index { get { return _index; } set { _index = value; InvokePropertyChanged("index"); } }
+
+        public override string Value_string
+        {
+            get
+            {
+                // The text box holds the digits without the "0x" prefix, so it is added here
+                // before validation.
+                string s = "0x" + index;
+                if (dataElement.is_valid("hexu16", s))
+                {
+                    return s;
+                }
+                else
+                {
+                    // Invalid text is reset in the box as well, so a read also clears what the
+                    // user typed.
+                    index = "0000";
+                    return "0x0000"; ;
+                }
+            }
+            set
+            {
+                if (dataElement.is_valid("hexu16", value))
+                {
+                    // Drops the first two characters, expecting "0x" followed by the digits.
+                    index = value.Substring(2);
+                }
+            }
+        }
+
+        private string Find_s1(string[] ss, string s)
+        {
+            // Builds "index : name (part2part3)"; without an index the prefix is left out. ss
+            // needs at least four entries.
+            if (s != "") return s + " : " + ss[1] + " (" + ss[2] + ss[3] + ")";
+            else return ss[1] + " (" + ss[2] + ss[3] + ")";
+        }
+
+        private void theIndex_TextChanged(object sender, TextChangedEventArgs e)
+        {
+
+            Database tempdb = null;
+            int num = -1;
+            if (IsInSender)
+            {
+                if (Plant.activeMember_SENDER != null)
+                    num = Plant.activeMember_SENDER.Handoff;
+            }
+            else
+            {
+                if (Plant.activeMember_RECEIVER != null)
+                    num = Plant.activeMember_RECEIVER.Handoff;
+            }
+
+            // num stays -1 when no active member exists, and then no package is found and the
+            // description stays unchanged.
+            if (Plant.thePackages.AllPackages.Keys.Contains(num))
+                tempdb = Plant.thePackages.AllPackages[num].theDatabase;
+
+            if (tempdb != null)
+            {
+                string[] s = tempdb.findDescript(theIndex.Text);
+                Descript.Text = Find_s1(s, "");
+            }
+        }
+
+        private void Descript_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            // The list is cleared first, so it is left empty when no database is available.
+            indexTexts.Items.Clear();
+
+            Database tempdb = null;
+            int num = -1;
+            if (IsInSender)
+            {
+                if (Plant.activeMember_SENDER != null)
+                    num = Plant.activeMember_SENDER.Handoff;
+            }
+            else
+            {
+                if (Plant.activeMember_RECEIVER != null)
+                    num = Plant.activeMember_RECEIVER.Handoff;
+            }
+            Package fitsYour;
+            if (Plant.thePackages.Available(num, out fitsYour))
+                tempdb = fitsYour.theDatabase;
+
+            if (tempdb != null)
+            {
+                List<IndexAndText> dd = tempdb.find_per_Descript_00_start(Descript.Text);
+                if (dd.Count > 0)
+                    foreach (IndexAndText index_text in dd)
+                    {
+                        indexTexts.Items.Add(Find_s1(index_text.text, index_text.index));
+                    }
+            }
+        }
+
+        private void theList_DoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            if (indexTexts.SelectedItem != null)
+            {
+                // Splits on ':' so the index comes before the first colon; a colon inside the
+                // description cuts it short.
+                string[] s = (indexTexts.SelectedItem.ToString()).Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
+                if (s.Count() > 1)
+                {
+                    Descript.Text = s[1];
+                    // Setting the index text runs theIndex_TextChanged, which rewrites the
+                    // description from the database.
+                    theIndex.Text = s[0];
+                }
+            }
+        }
+
+        private void UserControl_input_base_Loaded(object sender, RoutedEventArgs e)
+        {
+            // Depends on the exact nesting of the editor layout; any change to that nesting breaks
+            // the casts here.
+            StackPanel sp = (((((((Grid)VisualTreeHelper.GetParent(VisualTreeHelper.GetParent(this))).Parent as UserControl_Input)
+                .Parent as StackPanel)          // G_Row beginnt hier
+                .Parent as Border)
+                .Parent as StackPanel)           // Richtiges G_Column!
+                .Parent as StackPanel)           // G_Column_Stackspanel
+                .Parent as StackPanel;      // Von hier aus kommt die Info, ob Sender oder Receiver 
+
+            // A parent of any other type leaves IsInSender unchanged.
+            if (sp.Parent.GetType() == typeof(UserControl_Editor_SENDER))
+                IsInSender = true;
+            else if (sp.Parent.GetType() == typeof(UserControl_Editor_RECEIVER))
+                IsInSender = false;
+        }
+    }
+}
