@@ -6,7 +6,6 @@ using System.IO.Ports;
 using System.Security.Cryptography;
 using System.Windows.Threading;
 using MtTn43WiHZFsYMD38Ij;
-using Xf53G3WlYf6emgybkyr;
 using System.Runtime.CompilerServices;
 
 

@@ -103,6 +103,11 @@ namespace InterconnectMapper
         /// </summary>
         private List<string> packagefilter_sender = new List<string>();
 
+        /// <summary>
+        /// The program's resources; a key without an entry gives null.
+        /// </summary>
+        public static System.Resources.ResourceManager res = strings.ResourceManager;
+
         public static plant Plant
         {
             get

@@ -618,7 +618,7 @@ namespace InterconnectMapper
         {
             foreach (Member a in Plant.Members)
             {
-                a.Cycletime = Plant.Members[0].Cycletime;
+                a.Cycletime = ((Member)Plant.Members[0]).Cycletime;
             }
         }
 
@@ -629,7 +629,7 @@ namespace InterconnectMapper
         {
             foreach (Member a in Plant.Members)
             {
-                a.Comment = Plant.Members[0].Comment;
+                a.Comment = ((Member)Plant.Members[0]).Comment;
             }
         }
 
@@ -640,8 +640,8 @@ namespace InterconnectMapper
 
         /// <summary>
         /// Both branches hash the new login password and store it. When logged in, each member's
-        /// Login is captured first and written back afterwards, so member logins survive the
-        /// change. Otherwise every member's Login is overwritten with "x".
+        /// Password is captured first and written back afterwards, so it is encrypted again under
+        /// the new login password. Otherwise every member's Password is set to "x".
         /// </summary>
         private void FilemenuStoremembersettings_click(object sender, RoutedEventArgs o)
         {
@@ -650,13 +650,13 @@ namespace InterconnectMapper
                 List<string> loginnames = new List<string>();
                 for (int i = 0; i < Plant.Members.Count; i++)
                 {
-                    loginnames.Add(Plant.Members[i].Login);
+                    loginnames.Add(((Member)Plant.Members[i]).Password);
                 }
                 Plant.PasswordHash = Crypto.HashPassword(Plant.NewLoginpassword, "SALT_PLACEHOLDER");
                 Plant.Loginpassword = Plant.NewLoginpassword;
                 for (int i = 0; i < Plant.Members.Count; i++)
                 {
-                    Plant.Members[i].Login = loginnames[i];
+                    ((Member)Plant.Members[i]).Password = loginnames[i];
                 }
             }
             else
@@ -665,7 +665,7 @@ namespace InterconnectMapper
                 Plant.Loginpassword = Plant.NewLoginpassword;
                 for (int i = 0; i < Plant.Members.Count; i++)
                 {
-                    Plant.Members[i].Login = "x";
+                    ((Member)Plant.Members[i]).Password = "x";
                 }
             }
         }
@@ -1414,11 +1414,11 @@ namespace InterconnectMapper
                 Regex re = new Regex(@"unpacked_Order\d+_V\d+_\d+_\d+");     // unpack directory in temp
                 string package_unpacked_name = dlg.FileName;
                 // An empty string from the extraction means success. Only then are order and
-                // version read from ZipArchives, directly after that extraction. int.Parse throws
+                // version read from PackageExtractor, directly after that extraction. int.Parse throws
                 // if the order text is not a plain integer.
-                if("" == ZipArchives.ExtractDirFromZipFile(package_unpacked_name, PackageExtraction_path, true)) {
-                    int order = int.Parse(ZipArchives.GetOrderNumber());
-                    string version = ZipArchives.GetVersion();
+                if("" == PackageExtractor.UnpackageAndGuts(package_unpacked_name, PackageExtraction_path, true)) {
+                    int order = int.Parse(PackageExtractor.GetOrderNumber());
+                    string version = PackageExtractor.GetVersion();
                     Plant.thePackages.Add(order, version, package_unpacked_name);
                 }
             }
@@ -1486,7 +1486,7 @@ namespace InterconnectMapper
                     editorSENDER.ErrorList = data;
                     break;
                 case "MemberAction_select":
-                    editorSENDER.Edit(data);
+                    editorSENDER.Set(data);
                     break;
                 default:
                     break;
@@ -1502,7 +1502,7 @@ namespace InterconnectMapper
                     editorRECEIVER.ErrorList = data;
                     break;
                 case "MemberAction_select":
-                    editorRECEIVER.Edit(data);
+                    editorRECEIVER.Set(data);
                     break;
                 // Adds the dragged sender data to the active receiver under the active sender's
                 // Id, then selects the receive block with that Id. Both active members must be
@@ -1758,7 +1758,7 @@ namespace InterconnectMapper
         {
             Plant.activeReceiveblock_RECEIVER = null;
             if (Plant.activeMember_RECEIVER?.Receiveblocks?.Count > index) {
-                Plant.activeReceiveblock_RECEIVER = Plant.activeMember_RECEIVER.Receiveblocks[0];
+                Plant.activeReceiveblock_RECEIVER = (Receive_block)Plant.activeMember_RECEIVER.Receiveblocks[index];
                 Receiveblock_Memberselector.SelectedIndex = index;
                 Receiveblock_Memberselector.MoveSelection(index);
             }
@@ -1798,7 +1798,7 @@ namespace InterconnectMapper
         // miscellaneous
         #region miscellaneous
 
-        public object Action_Global(string command, dynamic data1, dynamic data2)
+        public int Action_Global(string command, dynamic data1, dynamic data2)
         {
             // Returns 1 only for "Receiveblock_exists" when the active receiver holds a block with
             // Id data1. Every other case, including no active receiver, returns 0.

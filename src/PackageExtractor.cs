@@ -3,6 +3,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 namespace InterconnectMapper
 {
 	/// <summary>
@@ -123,6 +124,32 @@ namespace InterconnectMapper
 			return ProjectReleaseS;
 		}
 		
+		/// <summary>
+		/// The unpacked package holds a folder named like "unpacked_Order12_V1_2_3": order 12,
+		/// version "1.2.3". Without such a folder both are empty.
+		/// </summary>
+		private static Match OrderAndVersion()
+		{
+			Regex re = new Regex(@"^unpacked_Order(\d+)_V(\d+_\d+_\d+)$");
+			foreach (string dir in Directory.GetDirectories(FlovParnm_path))
+			{
+				Match m = re.Match(Path.GetFileName(dir));
+				if (m.Success)
+					return m;
+			}
+			return Match.Empty;
+		}
+
+		public static string GetOrderNumber()
+		{
+			return OrderAndVersion().Groups[1].Value;
+		}
+
+		public static string GetVersion()
+		{
+			return OrderAndVersion().Groups[2].Value.Replace('_', '.');
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static PackageExtractor()
 		{

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Automation.Peers;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using PackageAndDBC;
 
 namespace InterconnectMapper
 {

@@ -112,7 +112,7 @@ namespace InterconnectMapper
             {
                 List<string> part1;
                 List<string> part2;
-                this.dataElement.type_H_extract(value, out part1, out part2);
+                dataElement.type_H_extract(value, out part1, out part2);
                 // Only the second list from type_H_extract is used; it must hold at least two
                 // entries, one per byte.
                 _helper_setvalue(0, part2[0]);

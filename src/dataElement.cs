@@ -31,6 +31,27 @@ namespace InterconnectMapper
         private string _value;                                                          // with setter and getter below, this is the value, like "host.example" or "99.2"
         private string _type_shortcut;
         public static string allDataElementTypes = "INT,DC,NDC,FILE_NAME,FILE_PATH,FILE,EXP,DIR,TYPE,NINT,BOOL,YN,NULL,ONOFF,IPV4,NET_ADDR,H";
+        // The category keys of UserControl_Typeselect: each names the input category and, where
+        // one exists, the type shortcut its input control checks values with. They are pairwise
+        // distinct and none contains another, since the selector tests them with Contains.
+        public static string allIndexDatatypes = "hexu16";
+        public static string allIndexDatatypesWriteable = "index";
+        public static string allDataElementTypesFloat = "float";
+        public static string allDataElementTypesAM = "gamma2";
+        public static string allDataElementTypesLM = "timeout";
+        public static string allDataElementTypesBitfield = "bitfield";
+        public static string allDataElementTypesBool = "bool_data";
+        public static string allDataElementTypeDisabled = "disabled";
+        public static string Grouplength = "grouplength";
+        public static string Datatype = "datatype_data";
+        public static string Endianness = "endianness_data";
+        public static string FactorOffset = "factor_offset";
+        public static string String = "string";
+        public static string IPaddress = "ipaddress";
+        public static string FunctionCodeRead = "function_code_read";
+        public static string FunctionCodeWrite = "function_code_write";
+        public static string Errorvalue = "errorvalue";
+        public static string Hilobytesread = "hilobytes";
 
         public string value { get { return _value; } set { _value = value; } }  // value getter and setter. Value is 99 in: FLOAT=99.
         public int value_asInt {

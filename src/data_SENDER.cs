@@ -29,7 +29,7 @@ namespace InterconnectMapper
                 int index = Plant.TheMainWindow.Visu_Memberselector.SelectedIndex;
                 if (index < 0) return "";
 
-                Member member = Plant.Members[index];
+                Member member = (Member)Plant.Members[index];
                 byte[] data = Plant.TheUDPReceiver.AllReceivedData[member.Id].Data;
                 if (data == null) return "";
 
@@ -45,7 +45,7 @@ namespace InterconnectMapper
                 int index = Plant.TheMainWindow.Visu_Memberselector.SelectedIndex;
                 if (index < 0) return "?";
 
-                Member member = Plant.Members[index];
+                Member member = (Member)Plant.Members[index];
                 byte[] dataReceived = Plant.TheUDPReceiver.AllReceivedData[member.Id].Data;
                 if (dataReceived == null) return "?";
 

@@ -1,4 +1,3 @@
-using InterconnectMapper.MtTn43WiHZFsYMD38Ij;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -883,27 +882,10 @@ namespace InterconnectMapper
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Add()
         {
-            var existingId = new List<int>() { };
-            foreach (var i in Members)
-            {
-                var Member = i as Member;
-                existingId.Add(Member.Id);
-            }
-
-            bool Found = false;
             // Picks the lowest unused Id in 1..127. Example: Ids 1, 2, 4 give 3. With all 127
             // taken, nothing is added and no message is shown.
-            int nextFreeId = 1;
-            for (int i = 1; i <= 127; i++)
-            {
-                if (!existingId.Contains(i))
-                {
-                    nextFreeId = i;
-                    Found = true;
-                    break;
-                }
-            }
-            if (Found) { Members.Add(new Member() { Id = nextFreeId }); }
+            int nextFreeId = Helpers.GetNextFreeId(Members);
+            if (nextFreeId > 0) { Members.Add(new Member() { Id = nextFreeId }); }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void MoveUp()

@@ -1,0 +1,148 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace InterconnectMapper
+{
+    /// <summary>
+    /// Lists the plant's members, or with ShowsReceiveblocks the active receiver's receive blocks,
+    /// and reports selections, button commands and drops through Callback_from_list.
+    /// </summary>
+    public partial class UserControl_List_Members : UserControl
+    {
+        public Func<string, dynamic, dynamic, int> Callback_from_list = null;
+
+        /// <summary>
+        /// Button names such as "up,down"; a button shows only if its name occurs here.
+        /// </summary>
+        public string Selectors { get; set; } = "";
+        public bool ShowsReceiveblocks { get; set; }
+
+        public Visibility add_visibility { get { return Selectors.Contains("add") ? Visibility.Visible : Visibility.Collapsed; } }
+        public Visibility remove_visibility { get { return Selectors.Contains("remove") ? Visibility.Visible : Visibility.Collapsed; } }
+        public Visibility up_visibility { get { return Selectors.Contains("up") ? Visibility.Visible : Visibility.Collapsed; } }
+        public Visibility down_visibility { get { return Selectors.Contains("down") ? Visibility.Visible : Visibility.Collapsed; } }
+        public Visibility copy_visibility { get { return Selectors.Contains("copy") ? Visibility.Visible : Visibility.Collapsed; } }
+
+        private plant Plant { get { return MainWindow.Plant; } }
+
+        /// <summary>
+        /// Set while the selection is changed by code, so only the user's choices are reported.
+        /// </summary>
+        bool selectingByCode = false;
+
+        public UserControl_List_Members()
+        {
+            InitializeComponent();
+            this.DataContext = this;
+            Loaded += (sender, e) => Refresh();
+        }
+
+        public int SelectedIndex
+        {
+            get { return theList.SelectedIndex; }
+            set
+            {
+                selectingByCode = true;
+                theList.SelectedIndex = value;
+                selectingByCode = false;
+            }
+        }
+
+        public void Refresh()
+        {
+            int index = theList.SelectedIndex;
+            selectingByCode = true;
+            theList.ItemsSource = null;
+            theList.ItemsSource = ShowsReceiveblocks ? Plant.activeMember_RECEIVER?.Receiveblocks : Plant.Members;
+            theList.SelectedIndex = (index < theList.Items.Count) ? index : -1;
+            selectingByCode = false;
+        }
+
+        public void MoveSelection(int index)
+        {
+            SelectedIndex = index;
+            if (theList.SelectedItem != null) theList.ScrollIntoView(theList.SelectedItem);
+        }
+
+        /// <summary>
+        /// The member a row stands for: the member itself, or for a receive block the member
+        /// whose Id is the block's Id (null if there is none).
+        /// </summary>
+        private Member MemberOf(object item)
+        {
+            if (item is Receive_block)
+            {
+                int index;
+                return Helpers.GetElementWithCertainId(Plant.Members, ((Receive_block)item).Id, out index) as Member;
+            }
+            return item as Member;
+        }
+
+        private void Report(string command, dynamic data1)
+        {
+            if (Callback_from_list != null) Callback_from_list(command, data1, null);
+        }
+
+        private void theList_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            Member member = MemberOf(theList.SelectedItem);
+            if (!selectingByCode && member != null) Report("MemberAction_select", member);
+        }
+
+        private void Add_Click(object sender, RoutedEventArgs e)
+        {
+            Report("add", null);
+        }
+
+        private void Remove_Click(object sender, RoutedEventArgs e)
+        {
+            Receive_block block = theList.SelectedItem as Receive_block;
+            if (block != null) Report("remove", block.Id);
+        }
+
+        private void Up_Click(object sender, RoutedEventArgs e)
+        {
+            Report("up", theList.SelectedIndex);
+        }
+
+        private void Down_Click(object sender, RoutedEventArgs e)
+        {
+            Report("down", theList.SelectedIndex);
+        }
+
+        private void Copy_Click(object sender, RoutedEventArgs e)
+        {
+            Report("copy", null);
+        }
+
+        private void theList_PreviewMouseMove(object sender, MouseEventArgs e)
+        {
+            Member member = MemberOf(theList.SelectedItem);
+            if (e.LeftButton == MouseButtonState.Pressed && member != null)
+            {
+                DragdataMemberToMember dd = new DragdataMemberToMember {
+                    dragged_member = member,
+                    source = ShowsReceiveblocks ? "ReceiveblockSelector" : Name
+                };
+                DragDrop.DoDragDrop(theList, dd, DragDropEffects.Copy);
+            }
+        }
+
+        /// <summary>
+        /// A member dragged onto a row is reported with that row's member Id as target.
+        /// </summary>
+        private void theList_Drop(object sender, DragEventArgs e)
+        {
+            DragdataMemberToMember dd = e.Data.GetData(typeof(DragdataMemberToMember)) as DragdataMemberToMember;
+            FrameworkElement row = e.OriginalSource as FrameworkElement;
+            Member target = MemberOf(row?.DataContext);
+            if (dd != null && target != null)
+            {
+                dd.target_id = target.Id;
+                Report("MemberAction_dragdrop", dd);
+            }
+        }
+    }
+}
