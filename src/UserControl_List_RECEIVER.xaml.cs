@@ -1,77 +1,38 @@
-using System;
-using System.Collections.Generic;
+using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 
 namespace InterconnectMapper
 {
     /// <summary>
-    /// Lists the receivers of the active receive block. The editor's actions change that list, and
-    /// a sender dropped on it is reported to the main window.
+    /// Lists the receivers of the active receive block; a sender dropped on it is reported to the
+    /// main window.
     /// </summary>
-    public partial class UserControl_List_RECEIVER : UserControl
+    public partial class UserControl_List_RECEIVER : UserControl_List_base
     {
-        public Func<string, dynamic, int> Callback_from_list = null;
-
-        private plant Plant { get { return MainWindow.Plant; } }
-
         public UserControl_List_RECEIVER()
         {
             InitializeComponent();
         }
 
-        public void Redraw()
+        protected override ListView View { get { return theView; } }
+        protected override ItemsControl Errors { get { return theErrors; } }
+        protected override IEnumerable ShownList { get { return Plant.activeReceiveblock_RECEIVER?.Receivers; } }
+
+        protected override void Insert(data_base dataset, int position)
         {
-            theView.ItemsSource = null;
-            theView.ItemsSource = Plant.activeReceiveblock_RECEIVER?.Receivers;
-            theErrors.ItemsSource = null;
+            Plant.activeMember_RECEIVER.AddToReceiveblock(Plant.activeReceiveblock_RECEIVER, (data_RECEIVER)dataset, position);
         }
 
-        public void MarkErrors(List<string> errors)
+        protected override void RemoveAt(int position)
         {
-            theErrors.ItemsSource = errors;
-        }
-
-        /// <summary>
-        /// The same actions as on the sender list, on the active receive block.
-        /// </summary>
-        public void Action_FromEditor(Tuple<object, EditbuttonActions> data)
-        {
-            data_RECEIVER dataset = data.Item1 as data_RECEIVER;
-            Member member = Plant.activeMember_RECEIVER;
-            Receive_block block = Plant.activeReceiveblock_RECEIVER;
-            if (dataset == null || member == null || block == null) return;
-            int index = theView.SelectedIndex;
-            switch (data.Item2)
-            {
-                case EditbuttonActions.ACTION_replace:
-                    if (index < 0) return;
-                    member.RemoveInReceiveblock(block, index);
-                    member.AddToReceiveblock(block, dataset, index);
-                    break;
-                case EditbuttonActions.ACTION_add:
-                    member.AddToReceiveblock(block, dataset, index);
-                    break;
-                case EditbuttonActions.ACTION_addAtEnd:
-                    member.AddToReceiveblock(block, dataset, -1);
-                    break;
-                case EditbuttonActions.ACTION_check:
-                    dataset.CheckValidity();
-                    if (Callback_from_list != null) Callback_from_list("ErrorsFound", dataset.Errorlist);
-                    return;
-            }
-            Redraw();
-        }
-
-        private void theView_SelectionChanged(object sender, SelectionChangedEventArgs e)
-        {
-            if (theView.SelectedItem != null && Callback_from_list != null) Callback_from_list("MemberAction_select", theView.SelectedItem);
+            Plant.activeMember_RECEIVER.RemoveInReceiveblock(Plant.activeReceiveblock_RECEIVER, position);
         }
 
         private void theView_Drop(object sender, DragEventArgs e)
         {
             Dragdata_SenderToReceiver dd = e.Data.GetData(typeof(Dragdata_SenderToReceiver)) as Dragdata_SenderToReceiver;
-            if (dd != null && Callback_from_list != null) Callback_from_list("MemberAction_dragdrop", dd);
+            if (dd != null) Report("MemberAction_dragdrop", dd);
         }
     }
 }

@@ -1,5 +1,4 @@
-using System;
-using System.Collections.Generic;
+using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -7,66 +6,28 @@ using System.Windows.Input;
 namespace InterconnectMapper
 {
     /// <summary>
-    /// Lists the senders of the active sender member. The editor's actions change that list, and
-    /// a selected sender can be dragged onto the receiver list.
+    /// Lists the senders of the active sender member; a selected sender can be dragged onto the
+    /// receiver list.
     /// </summary>
-    public partial class UserControl_List_SENDER : UserControl
+    public partial class UserControl_List_SENDER : UserControl_List_base
     {
-        public Func<string, dynamic, int> Callback_from_list = null;
-
-        private plant Plant { get { return MainWindow.Plant; } }
-
         public UserControl_List_SENDER()
         {
             InitializeComponent();
         }
 
-        public void Redraw()
+        protected override ListView View { get { return theView; } }
+        protected override ItemsControl Errors { get { return theErrors; } }
+        protected override IEnumerable ShownList { get { return Plant.activeMember_SENDER?.Senders; } }
+
+        protected override void Insert(data_base dataset, int position)
         {
-            theView.ItemsSource = null;
-            theView.ItemsSource = Plant.activeMember_SENDER?.Senders;
-            theErrors.ItemsSource = null;
+            Plant.activeMember_SENDER.Add_Sender((data_SENDER)dataset, position);
         }
 
-        public void MarkErrors(List<string> errors)
+        protected override void RemoveAt(int position)
         {
-            theErrors.ItemsSource = errors;
-        }
-
-        /// <summary>
-        /// Replace takes the selected sender's place, add inserts before it (at the end when none
-        /// is selected), addAtEnd appends, and check reports the dataset's errors.
-        /// </summary>
-        public void Action_FromEditor(Tuple<object, EditbuttonActions> data)
-        {
-            data_SENDER dataset = data.Item1 as data_SENDER;
-            Member member = Plant.activeMember_SENDER;
-            if (dataset == null || member == null) return;
-            int index = theView.SelectedIndex;
-            switch (data.Item2)
-            {
-                case EditbuttonActions.ACTION_replace:
-                    if (index < 0) return;
-                    member.Remove_Sender(index);
-                    member.Add_Sender(dataset, index);
-                    break;
-                case EditbuttonActions.ACTION_add:
-                    member.Add_Sender(dataset, index);
-                    break;
-                case EditbuttonActions.ACTION_addAtEnd:
-                    member.Add_Sender(dataset, -1);
-                    break;
-                case EditbuttonActions.ACTION_check:
-                    dataset.CheckValidity();
-                    if (Callback_from_list != null) Callback_from_list("ErrorsFound", dataset.Errorlist);
-                    return;
-            }
-            Redraw();
-        }
-
-        private void theView_SelectionChanged(object sender, SelectionChangedEventArgs e)
-        {
-            if (theView.SelectedItem != null && Callback_from_list != null) Callback_from_list("MemberAction_select", theView.SelectedItem);
+            Plant.activeMember_SENDER.Remove_Sender(position);
         }
 
         private void theView_PreviewMouseMove(object sender, MouseEventArgs e)
