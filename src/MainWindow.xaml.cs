@@ -102,6 +102,7 @@ namespace InterconnectMapper
             SIZE_X = (double)InterconnectMapper.Properties.Settings.Default["WindowSize_X"];
             SIZE_Y = (double)InterconnectMapper.Properties.Settings.Default["WindowSize_Y"];
             path_MapSave = (string)InterconnectMapper.Properties.Settings.Default["path_MapSave"];
+            path_DocSave = (string)InterconnectMapper.Properties.Settings.Default["path_DocSave"];
 
             // make directories in user ProgramData
             Directory.CreateDirectory(User_path_load);
@@ -1605,12 +1606,13 @@ namespace InterconnectMapper
 								listRECEIVER.Redraw();
 							}
 							// The package is looked up by the member's Handoff. The timeout combo
-							// is rebuilt from scratch each time, starting with the dashes entry
-							// followed by that package's writable names.
-							Package pack = Plant.thePackages.AllPackages[Plant.activeMember_RECEIVER.Handoff];
+							// is rebuilt from scratch each time, starting with the no-timeout entry
+							// followed by that package's writable names, if it has a package.
+							Package pack;
+							bool fitsHandoff = Plant.thePackages.Available(Plant.activeMember_RECEIVER.Handoff, out pack);
 							TimeoutLM.theCombo.Items.Clear();
-							TimeoutLM.theCombo.Items.Add("-----");
-							foreach (ManagerValuesInfo aLM in pack.theLMEnum_writeable) {
+							TimeoutLM.theCombo.Items.Add("0: ****");
+							if (fitsHandoff) foreach (ManagerValuesInfo aLM in pack.theLMEnum_writeable) {
 								string aLMname = aLM.nameForGUI;
 								TimeoutLM.theCombo.Items.Add(aLMname);
 							}
@@ -1657,7 +1659,7 @@ namespace InterconnectMapper
                                     target_member.Receiveblocks.Add(target_new_Receiveblock);
                                     // Raised so bindings on the target member's receive blocks see
                                     // the added block.
-                                    target_member.InvokePropertyChanged("TxReceiveblocks");
+                                    target_member.InvokePropertyChanged("Receiveblocks");
                                 }
                             }
                         }
@@ -1693,12 +1695,12 @@ namespace InterconnectMapper
                             }
                         }
                         if (!found) {
-                            Receive_block newblock = new Receive_block();
+                            Receive_block newblock = new Receive_block() { _Id = selected.Id };
                             Plant.activeMember_RECEIVER.Receiveblocks.Add(newblock);
                             Plant.activeReceiveblock_RECEIVER = newblock;
                         }
                         editorRECEIVER.InitManagers();
-                        TimeoutLM.InvokePropertyChanged("LMname");
+                        TimeoutLM.InvokePropertyChanged("Entry");
                     }
                     break;
                 case "remove":
@@ -1709,7 +1711,7 @@ namespace InterconnectMapper
                         // After remove, add or copy, the first block is selected, not the changed
                         // one.
                         SelectReceiveblock(0);
-                        Plant.activeMember_RECEIVER?.InvokePropertyChanged("TxReceiveblocks");
+                        Plant.activeMember_RECEIVER?.InvokePropertyChanged("Receiveblocks");
                     }
                     break;
                 case "add":

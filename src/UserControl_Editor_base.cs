@@ -90,11 +90,13 @@ namespace InterconnectMapper
         {
             if (action == EditbuttonActions.ACTION_check)
             {
-                // run the sanity check
-                object ds = Get();
-                // Check is bound at run time, so the dataset type needs a public parameterless
-                // Check, or a RuntimeBinderException is thrown.
-                if (ds != null) ((dynamic)ds).Check();
+                // run the sanity check; its errors are shown as the list's "ErrorsFound" shows them
+                data_base ds = Get() as data_base;
+                if (ds != null)
+                {
+                    ds.CheckValidity();
+                    ErrorList = ds.Errorlist;
+                }
             }
             else
             {

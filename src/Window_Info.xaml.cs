@@ -3,7 +3,7 @@ using System.Windows;
 
 namespace InterconnectMapper
 {
-    public partial class Window_Info : Window
+    public partial class Window_Info : Window, INotifyPropertyChanged
     {
         string _Version;
         public string Version { get { return _Version; } set { _Version = value; RaisePropertyChanged("Version"); } }
@@ -24,7 +24,7 @@ namespace InterconnectMapper
         }
 
         bool _IsLicensed;
-        public bool IsLicensed { get { return _IsLicensed; } set { _IsLicensed = value; RaisePropertyChanged("IsLicensed"); } }
+        public bool IsLicensed { get { return _IsLicensed; } set { _IsLicensed = value; RaisePropertyChanged("IsLicensed"); RaisePropertyChanged("Licensingstatus"); } }
 
 
         bool _LicensingAvailable;

@@ -196,9 +196,9 @@ namespace InterconnectMapper
             // checks never carry over.
             Dictionary<string, bool> validity = new Dictionary<string, bool>();
             AddError_generic(errorList, ref validity, Address, "Address");
-            AddError_generic(errorList, ref validity, Datatype, "Data type");
+            AddError_generic(errorList, ref validity, Datatype, "Datatype");
             AddError_generic(errorList, ref validity, Endianness, "Endianness");
-            AddError_generic(errorList, ref validity, FactorOffset, "Factor Offset");
+            AddError_generic(errorList, ref validity, FactorOffset, "FactorOffset");
             AddError_generic(errorList, ref validity, Source, "Source");
             // On top of the generic check, the address must lie between 0 and 243.
             AddError_OutOfRange(errorList, ref validity, Address, "Address", 0, 243);

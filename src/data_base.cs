@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 
 namespace InterconnectMapper
 {
@@ -84,6 +85,25 @@ namespace InterconnectMapper
         {
             get { return _errorlist; }
             set { _errorlist = value; }
+        }
+
+        /// <summary>
+        /// One text per field that CheckValidity checked: "" for a valid field, else the errors it
+        /// recorded for that field ("Invalid entry" when none names it).
+        /// </summary>
+        public Dictionary<string, string> InfoText
+        {
+            get
+            {
+                Dictionary<string, string> info = new Dictionary<string, string>();
+                if (Validity == null) return info;
+                foreach (KeyValuePair<string, bool> checkedField in Validity)
+                {
+                    string errors = string.Join(" ", Errorlist.Where(e => e.Contains("parameter " + checkedField.Key + ":")));
+                    info[checkedField.Key] = checkedField.Value ? "" : (errors != "" ? errors : "Invalid entry");
+                }
+                return info;
+            }
         }
 
 

@@ -466,6 +466,46 @@ namespace InterconnectMapper
             }
         }
 
+        /// <summary>
+        /// The receive blocks that concern the member selected in the Visu tab (found as
+        /// ReceiveCounter finds it): its own blocks, timed against the Cycletime of the member
+        /// with the block's Id, and other members' blocks with its Id, timed against its
+        /// Cycletime. Each comes as (own block, Timeout shorter than that Cycletime).
+        /// </summary>
+        IEnumerable<Tuple<bool, bool>> VisuMemberBlocks()
+        {
+            int selId = TheMainWindow.Visu_Memberselector.SelectedIndex;
+            if (selId < 0 || TheMainWindow.Visu_Datalist.ItemsSource == null) yield break;
+            Member visuMember = Members[selId] as Member;
+            foreach (Member member in Members)
+            {
+                foreach (Receive_block block in member.Receiveblocks)
+                {
+                    if (member == visuMember)
+                    {
+                        Member sender = Helpers.GetElementWithCertainId(Members, block.Id, out int index) as Member;
+                        yield return Tuple.Create(true, sender != null && block.Timeout < sender.Cycletime);
+                    }
+                    else if (block.Id == visuMember.Id)
+                    {
+                        yield return Tuple.Create(false, block.Timeout < visuMember.Cycletime);
+                    }
+                }
+            }
+        }
+        public int Count_ok
+        {
+            get { return VisuMemberBlocks().Count(b => !b.Item2); }
+        }
+        public int Count_not_sufficient_sendtimeout
+        {
+            get { return VisuMemberBlocks().Count(b => !b.Item1 && b.Item2); }
+        }
+        public int Count_not_sufficient_receivetimeout
+        {
+            get { return VisuMemberBlocks().Count(b => b.Item1 && b.Item2); }
+        }
+
         public bool ReceiveData
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
