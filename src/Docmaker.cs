@@ -86,9 +86,9 @@ namespace InterconnectMapper
         static List<int> header_widths2 = new List<int> { 5, 5, 7, 8, 20, 20, 15 };
 
         /// <summary>
-        /// Matches names that begin with one or more digits followed by an underscore.
+        /// Matches the pieces of an LM name that begin with digits: the keys of LM texts.
         /// </summary>
-        static Regex LMnameSearch = new Regex(@"^[0-9]+_");
+        static Regex LMnameSearch = new Regex(@"^[0-9]+");
 
         /// <summary>
         /// Shared across the whole run and replaced at the start of each Make call, so two reports
@@ -145,10 +145,8 @@ namespace InterconnectMapper
             {
                 string tmp = "";
 
-                // Only pieces that start with digits and an underscore are looked up; since
-                // splitting already removed every underscore, a piece can match only if the split
-                // yields one. The index still counts every piece, matched or not, so the printed
-                // numbers keep their position within the name.
+                // Only pieces that start with digits are looked up. The index still counts every
+                // piece, matched or not, so the printed numbers keep their position within the name.
                 if (LMnameSearch.IsMatch(part))
                 {
                     tmp = "<span style=\"text-align:center;\">" + i.ToString() + "</span> " + findFullText(part, current_member, writeable, false);
@@ -314,7 +312,7 @@ namespace InterconnectMapper
         [MethodImpl(MethodImplOptions.NoInlining)]
         static void doRX(Member current_member)
         {
-            make.Headerline(3, "TX mapping for the member: " + current_member.Id.ToString());
+            make.Headerline(3, "RX mapping for the member: " + current_member.Id.ToString());
 
 
             make.Bulletlist(new List<string>

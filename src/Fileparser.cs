@@ -33,12 +33,12 @@ namespace InterconnectMapper
                     }
                     else
                     {
-                        // Only lines whose first word is "Send" are passed to the sender parser,
-                        // and invalid ones are dropped.
+                        // Only lines whose first word is "SENDER", as data_SENDER writes them, are
+                        // passed to the sender parser, and invalid ones are dropped.
                         string[] splittedWords = newline.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                         if (splittedWords.Count() == 0)
                         { continue; }
-                        if (splittedWords[0] != "Send")
+                        if (splittedWords[0] != "SENDER")
                         { continue; }
                         bool valid;
                         data_SENDER returnsender;
@@ -91,7 +91,7 @@ namespace InterconnectMapper
                         if (splittedWords.Count() == 0)
                         { continue; } // go one line down
                         // Each "Id" line opens a new block, and later lines in that block are
-                        // applied to the last one added. A "Timeout", "Timeoutflag" or "Receive"
+                        // applied to the last one added. A "Timeout", "Timeoutflag" or receiver
                         // line before the first "Id" indexes -1 and throws.
                         if (splittedWords[0] == "Id")
                         {
@@ -112,21 +112,14 @@ namespace InterconnectMapper
                             receiveblocks[countme].Timeout = double.Parse(splittedWords[1], System.Globalization.CultureInfo.InvariantCulture);
                         }
                         else if (splittedWords[0] == "Timeoutflag")
-                        {//can be either X or a word
-                            if (splittedWords[1] == "X")
-                            {
-                                receiveblocks[countme].Timeoutflag = new dataElement("X", "");
-                            }
-                            else
-                            {
-                                receiveblocks[countme].Timeoutflag = new dataElement(splittedWords[1], "");
-                            }
-
+                        {// the rest of the line, an LM timeout flag or the "0: ****" of none
+                            string flag = newline.Trim().Substring("Timeoutflag".Length).Trim();
+                            receiveblocks[countme].Timeoutflag = new dataElement(flag, dataElement.is_valid("timeout", flag) ? "timeout" : "new_misc");
                         }
                         else if (splittedWords[0] == "W")
                         {
                         }
-                        else if (splittedWords[0] == "Receive")
+                        else if (splittedWords[0] == "*" && splittedWords.Count() > 1 && splittedWords[1] == "RECEIVER:")
                         {
 
                             bool valid;

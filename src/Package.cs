@@ -154,10 +154,10 @@ namespace InterconnectMapper
                         string init = file.ReadLine().Trim();
                         if (init.StartsWith("Package input file"))
                         {
-                            Regex rHO = new Regex(@"^AMS\d\d\d-\d\d\d");
-                            Regex rlm_w = new Regex(@"^LM outputs from \d+ to \d+");
+                            Regex rHO = new Regex(@"^AMS(\d\d\d)-(\d\d\d)");
+                            Regex rlm_w = new Regex(@"^LM outputs from (\d+) to \d+");
                             Regex rlm_cnt = new Regex(@"^[^0-9]*(\d+) LMS outputs.*$");
-                            Regex ram_w = new Regex(@"^AM outputs from \d+ to \d+");
+                            Regex ram_w = new Regex(@"^AM outputs from (\d+) to \d+");
                             Regex ram_cnt = new Regex(@"^[^0-9]*(\d+) AMS outputs.*$");
                             lm_w = new List<int>();
                             lm_cnt = new List<int>();
@@ -166,18 +166,19 @@ namespace InterconnectMapper
                             foreach (string s in init.Split(new char[]{','}, StringSplitOptions.RemoveEmptyEntries))
                             {
                                 string item = s.Trim();
-                                // Each branch removes the matched text and parses what remains as
-                                // the number.
+                                // Each branch parses the number its pattern captures: the digits of
+                                // the AMS handoff number, the start value A of "from A to B", or the
+                                // count N of "N LMS/AMS outputs".
                                 if (rHO.IsMatch(item))
-                                    handoff = int.Parse(rHO.Replace(item, ""));
+                                    handoff = int.Parse(rHO.Match(item).Result("$1$2"));
                                 else if (rlm_w.IsMatch(item))
-                                    lm_w.Add(int.Parse(rlm_w.Replace(item, "")));
+                                    lm_w.Add(int.Parse(rlm_w.Match(item).Result("$1")));
                                 else if (rlm_cnt.IsMatch(item))
-                                    lm_cnt.Add(int.Parse(rlm_cnt.Replace(item, "")));
+                                    lm_cnt.Add(int.Parse(rlm_cnt.Match(item).Result("$1")));
                                 else if (ram_w.IsMatch(item))
-                                    am_w.Add(int.Parse(ram_w.Replace(item, "")));
+                                    am_w.Add(int.Parse(ram_w.Match(item).Result("$1")));
                                 else if (ram_cnt.IsMatch(item))
-                                    am_cnt.Add(int.Parse(ram_cnt.Replace(item, "")));
+                                    am_cnt.Add(int.Parse(ram_cnt.Match(item).Result("$1")));
                             }
                             ret = true;
                         }

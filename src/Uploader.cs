@@ -173,7 +173,7 @@ namespace InterconnectMapper
                 // file.
                 client.QueryString = nvc; // This is a WebClient object
 
-                client.UploadFile(IPaddress, "/interconnect", filename);
+                client.UploadFile(new System.Uri(new System.Uri(IPaddress), "/interconnect"), filename);
             }
 
             catch (WebException)

@@ -27,6 +27,13 @@ namespace InterconnectMapper
         private static Regex rx_ipv4 = new Regex(@"^\d{1,3}\.\d{1,3}\.\d{1,3}\.\d{1,3}$");  // IPv4 address like "203.0.113.10"
 
         private static Regex rx_h_type = new Regex(@"^(.*)(=>)(.*)$");                   // valid "H" type: "MASK=>TARGET"
+        private static Regex rx_unsigned_integer = new Regex(@"^\d+$");
+        private static Regex rx_number = new Regex(@"^[0-9]*\.?[0-9]+([eE][+-]?[0-9]+)?$");
+        private static Regex rx_timeout = new Regex(@"^\[LM\]\S+$");
+        private static Regex rx_gamma2 = new Regex(@"^__[^_\s]{5}$");
+        private static Regex rx_hexu16 = new Regex(@"^0x[0-9A-Fa-f]{1,4}$");
+        private static Regex rx_index_writeable = new Regex(@"^\[W\]\S+$");
+        private static Regex rx_errorvalue = new Regex(@"^(0x)?((0[0-9A-Fa-f])|([1-3][0-9A-Fa-f])){1,3}$");
 
         private string _value;                                                          // with setter and getter below, this is the value, like "host.example" or "99.2"
         private string _type_shortcut;
@@ -155,6 +162,68 @@ namespace InterconnectMapper
                 case ("H"):
                     List<string> _m, _t;
                     return type_H_extract(txt, out _m, out _t);
+                // The shortcuts below are the ones this program writes and checks.
+                case ("%RW%"):
+                    // sender address: an integer, read as a register offset by Value_show and Docmaker
+                    return rx_unsigned_integer.IsMatch(txt ?? "");
+                case ("float"):
+                    // a number as the float input takes it (sign stripped), or data_RECEIVER's
+                    // factor/offset pair "1.000000/0.000000"
+                    return txt != null && txt.Split('/').Length <= 2 && txt.Split('/').All(part => rx_number.IsMatch(part));
+                case ("string"):
+                    // free text the receiver line can carry: no quote (the comment's start) and no
+                    // brackets (the error value's)
+                    return txt != null && txt.IndexOfAny(new char[] { '"', '[', ']' }) < 0;
+                case ("timeout"):
+                    // "[LM]" and the LM key, as UserControl_input_LM stores a timeout flag
+                    return rx_timeout.IsMatch(txt ?? "");
+                case ("new_misc"):
+                    // the flag UserControl_input_LM stores for no timeout
+                    return txt == "0: ****";
+                case ("gamma2"):
+                    // "__" and the five-character AM key, the form UserControl_input_AM reads back
+                    return rx_gamma2.IsMatch(txt ?? "");
+                case ("hexu16"):
+                    // "0x" and up to four hex digits, the 16-bit index of UserControl_input_index
+                    return rx_hexu16.IsMatch(txt ?? "");
+                case ("index"):
+                    // "[W]" and the index word, as UserControl_input_indexWriteable writes it
+                    return rx_index_writeable.IsMatch(txt ?? "");
+                case ("timer_10_to_value"):
+                    // a count of timer steps: a non-negative integer
+                    return rx_unsigned_integer.IsMatch(txt ?? "");
+                case ("bool_data"):
+                    // the two values UserControl_input_bool switches between
+                    return (txt == "TRUE" || txt == "FALSE");
+                case ("datatype_data"):
+                    // the cycle of UserControl_input_datatype
+                    return (txt == "U8" || txt == "S8" || txt == "U16" || txt == "S16" || txt == "U32");
+                case ("endianness_data"):
+                    // the two values UserControl_input_endianness switches between
+                    return (txt == "Little Endian" || txt == "Big Endian");
+                case ("errorvalue"):
+                    // one to three bytes 00..3F, optionally after "0x", the pattern of
+                    // UserControl_input_errorvalue
+                    return rx_errorvalue.IsMatch(txt ?? "");
+                case ("factor_offset"):
+                    // the factor or the offset without its sign, as UserControl_input_factoroffset
+                    // takes it
+                    return rx_loose_unsigned_decimal.IsMatch(txt ?? "");
+                case ("%R%"):
+                case ("%R8%"):
+                case ("%R16%"):
+                case ("%R32%"):
+                case ("%R64%"):
+                case ("uint8"):
+                case ("UWORD"):
+                case ("WORD"):
+                case ("input"):
+                case ("signal"):
+                case ("output"):
+                case ("channel_fallback"):
+                    // a field of a map line: one non-empty word without the space the line is
+                    // split on
+                    return !string.IsNullOrEmpty(txt) && !txt.Contains(" ");
                 // An unknown or null shortcut never validates.
                 default:
                     return false;

@@ -147,6 +147,11 @@ namespace InterconnectMapper
             {
                 ' '
             }, StringSplitOptions.RemoveEmptyEntries);
+            // Write puts "* " before the tag; it is skipped.
+            if (array.Count<string>() > 0 && array[0] == "*")
+            {
+                array = array.Skip(1).ToArray<string>();
+            }
             // A line needs at least six space-separated tokens: the "RECEIVER:" tag, address,
             // datatype, endianness, factor/offset and target. Any shorter line, or one with
             // another tag, is rejected with valid left false.
@@ -187,13 +192,17 @@ namespace InterconnectMapper
                 return "";
             }
             // The sixth token may carry a bracketed fallback, as in "name[value]", which splits
-            // into the target and the error value. A token of only brackets leaves array2 empty
-            // and array2[0] throws.
+            // into the target and the error value; Write sets it off as the next token, " [value]".
+            // A token of only brackets leaves array2 empty and array2[0] throws.
             string[] array2 = array[5].Split(new char[]
             {
                 '[',
                 ']'
             }, StringSplitOptions.RemoveEmptyEntries);
+            if (array2.Count<string>() == 1 && array.Count<string>() > 6 && array[6].StartsWith("["))
+            {
+                array2 = new string[] { array2[0], array[6].Trim('[', ']') };
+            }
             // The target kinds are tried in a fixed order, string then signal then input then
             // output, so the first kind that accepts the text decides the stored kind.
             string text = array2[0];
@@ -258,10 +267,8 @@ namespace InterconnectMapper
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string Write()
         {
-            // Write emits the layout that parse reads back, except for the leading "* ". The
-            // bracket is set off by a space, while parse expects it on the target token. The
-            // comment gets an opening quote and no closing one, matching parse, which keeps
-            // everything after the quote.
+            // Write emits the layout that parse reads back. The comment gets an opening quote and
+            // no closing one, matching parse, which keeps everything after the quote.
             string text = "* RECEIVER: " + this.Address.value + " " + this.Datatype.value + " " + this.Endianness.value + " " + this.FactorOffset.value + " " + this.Target.value;
             if (this.ErrorValue.value != "")
             {

@@ -102,7 +102,7 @@ namespace InterconnectMapper
             address = new dataElement("4", "%RW%");
             datatype = new dataElement("UINT", "%R%");
             endianness = new dataElement("BIG", "%R%");
-            factorOffset = new dataElement("0 0", "%R%");
+            factorOffset = new dataElement("0/0", "%R%");
             source = new dataElement("ExampleSender", "%R8%");
             comment = new dataElement("", "%R%");
         }
@@ -157,7 +157,8 @@ namespace InterconnectMapper
 
                 string comment = "";
                 // A comment is looked for only when there are more than six tokens. It then takes
-                // everything after the first ';' in the raw line, spaces included.
+                // everything after the first ';' in the raw line, spaces included, but for the one
+                // space that Write puts after the ';'.
                 if (elements.Count() > 6)
                 {
                     int firstIndex = line.IndexOf(';');
@@ -165,7 +166,8 @@ namespace InterconnectMapper
                     {
                         string rest = line.Substring(firstIndex);
                         // A lone trailing ';' leaves the comment empty.
-                        if (rest.Length > 1) comment = rest.Substring(1);
+                        if (rest.StartsWith("; ")) comment = rest.Substring(2);
+                        else if (rest.Length > 1) comment = rest.Substring(1);
                     }
                 }
                 data.Comment = new dataElement(comment, "%R%");
