@@ -34,9 +34,9 @@ namespace InterconnectMapper
         {
             get 
             {
-                // Pad, then keep the first seven characters: Entry "AB" gives "______A", and an
-                // empty Entry gives "_______".
-                string s = ("______" + Entry + "__" ).Substring(0, 7);                
+                // "__" and the first five characters of Entry, where the setter reads the key:
+                // Entry "12345 text" gives "__12345", and an empty Entry gives "_______".
+                string s = ("__" + Entry + "_____" ).Substring(0, 7);                
 
                 if (!dataElement.is_valid("gamma2", s))
                     return "";

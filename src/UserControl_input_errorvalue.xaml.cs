@@ -33,10 +33,8 @@ namespace InterconnectMapper
                     Replacement = "";
                     return;
                 }
-                // Only the leading match is replaced by its "0x" group; any text after the match
-                // is kept, e.g. "0x1A2Bzz" becomes "0xzz".
-                Regex regex = new Regex("^(0x)?((0[0-9A-Fa-f])|([1-3][0-9A-Fa-f])){1,3}");
-                Replacement = regex.Replace(value, "$1");
+                // Stored unchanged; Replacement's check decides whether it reads back.
+                Replacement = value;
             }
         }
 

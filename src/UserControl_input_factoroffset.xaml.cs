@@ -22,13 +22,13 @@ namespace InterconnectMapper
         {
             get
             {
-                // A "+" factor sign is omitted and "X" is not written, so factor 2, offset 3 gives
-                // "Y=2+3"; that string does not match the setter pattern and a round trip resets
-                // everything to zero.
+                // A "+" factor sign is omitted, so factor 2, offset 3 gives "Y=2X+3", the form the
+                // setter reads.
                 string ret = "";
                 ret += "Y=";
                 if (Factor_sign == "-") ret += Factor_sign;
                 ret += Factor;
+                ret += "X";
                 ret += Offset_sign;
                 ret += Offset;
 

@@ -25,14 +25,14 @@ namespace InterconnectMapper
         }
 
         /// <summary>
-        /// Only a minus is emitted; a plus sign is implied, so "+1.5" round-trips as "1.5".
+        /// The sign is always written, since the setter takes a value without one as +0.0.
         /// </summary>
         public override string Value_string
         {
             get
             {
                 string s = "";
-                if (Inputfield_sign == "-") s += Inputfield_sign;
+                s += Inputfield_sign;
                 s += Inputfield;
                 return s;
             }

@@ -41,10 +41,8 @@ namespace InterconnectMapper
         /// </summary>
         public void _helper_setvalue(int position, string target)
         {
-            Regex r = new Regex(@"[\[\]]");
-            // Brackets are stripped first, so "[AM]" and "AM" both select the AM mode.
-            bool isAM = (r.Replace(target, "") == "AM");
-            string s001 = r.Replace(target, "");
+            // An index value is written "[W]..." by its combo; anything else is an AM value.
+            bool isAM = !target.StartsWith("[W]");
 
             UserControl_input_AM tCombo = null;
             UserControl_input_indexWriteable tIndex = null;
@@ -65,58 +63,41 @@ namespace InterconnectMapper
                 default:
                     break;
             }
+            // Each combo picks its entry from the value it writes itself.
             if (isAM)
             {
-                foreach (var thing in tCombo.theCombo.Items)
-                {
-                    // AM entries match on prefix alone, so the first item beginning with the text
-                    // wins.
-                    if (thing.ToString().StartsWith(s001))
-                    {
-                        tCombo.Entry = thing.ToString();
-                        return;
-                    }
-                }
+                tCombo.Value_string = target;
             }
             else
             {
-                foreach (var thing in tIndex.theCombo.Items)
-                {
-                    // Index entries need the colon after the text, so "10" does not match an item
-                    // starting "100:".
-                    if (thing.ToString().StartsWith(s001 + ":"))
-                    {
-                        tIndex.Entry = thing.ToString();
-                        return;
-                    }
-                }
+                tIndex.Value_string = target;
             }
         }
 
         /// <summary>
-        /// Each part is written as "{mask,value" using whichever combo its radio button selects.
+        /// Written as "mask=>value&amp;mask=>value", each value from whichever combo its radio
+        /// button selects; the setter reads the same form.
         /// </summary>
         public override string Value_string
         {
             get
             {
-                string s = "{";
-                s += Part1_Mask + ",";
+                string s = Part1_Mask + "=>";
                 s += Part1_isIndex ? TheIndexCombo_Part1.Value_string : TheAMCombo_Part1.Value_string;
-                s += "{";
-                s += Part2_Mask + ",";
+                s += "&";
+                s += Part2_Mask + "=>";
                 s += Part2_isIndex ? TheIndexCombo_Part2.Value_string : TheAMCombo_Part2.Value_string;
                 return s;
             }
             set
             {
-                List<string> part1;
-                List<string> part2;
-                dataElement.type_H_extract(value, out part1, out part2);
-                // Only the second list from type_H_extract is used; it must hold at least two
-                // entries, one per byte.
-                _helper_setvalue(0, part2[0]);
-                _helper_setvalue(1, part2[1]);
+                // The masks are fixed; only the value after each "=>" is taken, one per byte.
+                string[] pairs = value.Split('&');
+                for (int i = 0; i < 2 && i < pairs.Length; i++)
+                {
+                    int arrow = pairs[i].IndexOf("=>");
+                    if (arrow >= 0) _helper_setvalue(i, pairs[i].Substring(arrow + 2));
+                }
             }
         }
     }

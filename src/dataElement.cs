@@ -28,7 +28,7 @@ namespace InterconnectMapper
 
         private static Regex rx_h_type = new Regex(@"^(.*)(=>)(.*)$");                   // valid "H" type: "MASK=>TARGET"
         private static Regex rx_unsigned_integer = new Regex(@"^\d+$");
-        private static Regex rx_number = new Regex(@"^[0-9]*\.?[0-9]+([eE][+-]?[0-9]+)?$");
+        private static Regex rx_number = new Regex(@"^[+-]?[0-9]*\.?[0-9]+([eE][+-]?[0-9]+)?$");
         private static Regex rx_timeout = new Regex(@"^\[LM\]\S+$");
         private static Regex rx_gamma2 = new Regex(@"^__[^_\s]{5}$");
         private static Regex rx_hexu16 = new Regex(@"^0x[0-9A-Fa-f]{1,4}$");
@@ -167,7 +167,7 @@ namespace InterconnectMapper
                     // sender address: an integer, read as a register offset by Value_show and Docmaker
                     return rx_unsigned_integer.IsMatch(txt ?? "");
                 case ("float"):
-                    // a number as the float input takes it (sign stripped), or data_RECEIVER's
+                    // a number as the float input writes it, signed or not, or data_RECEIVER's
                     // factor/offset pair "1.000000/0.000000"
                     return txt != null && txt.Split('/').Length <= 2 && txt.Split('/').All(part => rx_number.IsMatch(part));
                 case ("string"):

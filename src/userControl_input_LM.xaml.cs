@@ -27,9 +27,9 @@ namespace InterconnectMapper
           dataElement t = Plant.activeReceiveblock_RECEIVER.Timeoutflag;
           if (t.type_shortcut == "timeout")
           {
-            // Takes the five characters after the first two of the stored flag and picks the first
-            // combo item starting with them.
-            string v = t.value.Substring(2, 5);
+            // Takes what the setter stored after "[LM]" and picks the first combo item starting
+            // with it.
+            string v = t.value.Substring(4);
             foreach (var item in theCombo.Items)
             {
               if (item.ToString().StartsWith(v))
@@ -95,7 +95,7 @@ namespace InterconnectMapper
       {
         if (dataElement.is_valid("timeout", value))
         {
-          string text = value.Substring(2, 5);
+          string text = value.Substring(4);
           foreach (var item in theCombo.Items)
           {
             if (item.ToString().StartsWith(text))

@@ -70,9 +70,9 @@ namespace InterconnectMapper
       {
         if (dataElement.is_valid("index", value))
         {
-          // Drops the first two characters of the stored form before matching against the combo
-          // items; the trailing space in the match keeps "1" from picking item "12 ...".
-          string text = value.Substring(2);
+          // Drops the "[W]" of the stored form before matching against the combo items; the
+          // trailing space in the match keeps "1" from picking item "12 ...".
+          string text = value.Substring(3);
           foreach (var item in theCombo.Items)
           {
             if (item.ToString().StartsWith(text + " "))

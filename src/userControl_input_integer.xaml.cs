@@ -43,9 +43,8 @@ namespace InterconnectMapper
 
         // Invalid input is stored as empty, not kept, so a bad entry is lost.
         entry = dataElement.is_valid("timer_10_to_value", value) ? value : "";
-        // Raises a change for "CloneCount", not for Value_string, so the bound box is not told of
-        // the reset.
-        InvokePropertyChanged("CloneCount");
+        // The bound box is told, so it shows the reset.
+        InvokePropertyChanged("Value_string");
       }
     }
 

@@ -46,9 +46,8 @@ namespace InterconnectMapper
         {
           entry = "";
         }
-        // Raises "CloneCount" rather than Value_string, so the bound box is not refreshed after
-        // the entry is cleared.
-        InvokePropertyChanged("CloneCount");
+        // The bound box is told, so it shows the cleared entry.
+        InvokePropertyChanged("Value_string");
       }
     }
 

@@ -11,7 +11,7 @@ namespace InterconnectMapper.Tests
         [InlineData("%R%", "0 0", false)]
         [InlineData("%R8%", "", false)]
         [InlineData("float", "1.000000/0.000000", true)]
-        [InlineData("float", "1e3", true)]
+        [InlineData("float", "-1e3", true)]
         [InlineData("float", "1/2/3", false)]
         [InlineData("string", "two words", true)]
         [InlineData("string", "a[b]", false)]
