@@ -31,19 +31,25 @@ namespace InterconnectMapper
         /// Set while the selection is changed by code, so only the user's choices are reported.
         /// </summary>
         bool selectingByCode = false;
+        /// <summary>
+        /// The selection the plant reads. A row the user picks becomes it only after the pick is
+        /// reported, so the handler still sees the previous one.
+        /// </summary>
+        int selectedIndex = -1;
 
         public UserControl_List_Members()
         {
             InitializeComponent();
-            this.DataContext = this;
-            Loaded += (sender, e) => Refresh();
+            // The buttons' bindings are resolved once Selectors is set from the markup.
+            Loaded += (sender, e) => { this.DataContext = this; Refresh(); };
         }
 
         public int SelectedIndex
         {
-            get { return theList.SelectedIndex; }
+            get { return selectedIndex; }
             set
             {
+                selectedIndex = value;
                 selectingByCode = true;
                 theList.SelectedIndex = value;
                 selectingByCode = false;
@@ -52,12 +58,9 @@ namespace InterconnectMapper
 
         public void Refresh()
         {
-            int index = theList.SelectedIndex;
-            selectingByCode = true;
             theList.ItemsSource = null;
             theList.ItemsSource = ShowsReceiveblocks ? Plant.activeMember_RECEIVER?.Receiveblocks : Plant.Members;
-            theList.SelectedIndex = (index < theList.Items.Count) ? index : -1;
-            selectingByCode = false;
+            SelectedIndex = (selectedIndex < theList.Items.Count) ? selectedIndex : -1;
         }
 
         public void MoveSelection(int index)
@@ -87,8 +90,10 @@ namespace InterconnectMapper
 
         private void theList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (selectingByCode) return;
             Member member = MemberOf(theList.SelectedItem);
-            if (!selectingByCode && member != null) Report("MemberAction_select", member);
+            if (member != null) Report("MemberAction_select", member);
+            selectedIndex = theList.SelectedIndex;
         }
 
         private void Add_Click(object sender, RoutedEventArgs e)
@@ -104,12 +109,12 @@ namespace InterconnectMapper
 
         private void Up_Click(object sender, RoutedEventArgs e)
         {
-            Report("up", theList.SelectedIndex);
+            Report("up", SelectedIndex);
         }
 
         private void Down_Click(object sender, RoutedEventArgs e)
         {
-            Report("down", theList.SelectedIndex);
+            Report("down", SelectedIndex);
         }
 
         private void Copy_Click(object sender, RoutedEventArgs e)
