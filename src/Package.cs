@@ -63,7 +63,7 @@ namespace InterconnectMapper
                                     {
                                         // Only numbers from 1 to max_n inclusive are kept; 0 is
                                         // excluded.
-                                        int n = int.Parse(r_last_integer.Replace(s, ""));
+                                        int n = int.Parse(r_last_integer.Match(s).Result("$1"));
                                         if ((0 < n) && (n <= max_n))
                                             this.AMtexts_writeable.Add(s);
                                     }
@@ -78,7 +78,7 @@ namespace InterconnectMapper
                                 foreach (string s in this.LMtexts)
                                     if (s.StartsWith(init_s))
                                     {
-                                        int n = int.Parse(r_last_integer.Replace(s, ""));
+                                        int n = int.Parse(r_last_integer.Match(s).Result("$1"));
                                         if ((0 < n) && (n <= max_n))
                                             this.LMtexts_writeable.Add(s);
                                     }

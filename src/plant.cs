@@ -1163,8 +1163,8 @@ namespace InterconnectMapper
         public async void PingMembers()
         {
             // Pings run one after another, and each member's ping is awaited before the next
-            // starts.
-            foreach (Member member in this.Members)
+            // starts. A copy is walked, so the list may change while a ping waits.
+            foreach (Member member in this.Members.ToList())
             {
                 await member.Ping();
             }
