@@ -1534,6 +1534,15 @@ namespace InterconnectMapper
             }
             return 0;
         }
+
+        /// <summary>
+        /// A TabControl keeps its tab while something is dragged: a sender dragged over the
+        /// Receive tab's header brings that tab forward, so it can be dropped on the receivers.
+        /// </summary>
+        private void ReceiveTab_DragEnter(object sender, DragEventArgs e)
+        {
+            ((TabItem)sender).IsSelected = true;
+        }
         #endregion
 
         #region send members tab

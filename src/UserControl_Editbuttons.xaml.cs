@@ -57,7 +57,7 @@ namespace InterconnectMapper
             get
             {
                 object it = GetValue(Selectors_Property);
-                // With no default metadata registered, an unset property reads as null, and the
+                // The registered default is null, so an unset property reads as null, and the
                 // control then shows Replace and Add.
                 if (it == null) return "replace,add";
                 return (string)it;
@@ -106,7 +106,17 @@ namespace InterconnectMapper
         /// Holds button names such as "replace,add,check"; the visibility getters only test whether
         /// each name occurs in the string.
         /// </summary>
-        public static readonly DependencyProperty Selectors_Property = DependencyProperty.Register("Selectors", typeof(string), typeof(UserControl_Editbuttons));
+        public static readonly DependencyProperty Selectors_Property = DependencyProperty.Register("Selectors", typeof(string), typeof(UserControl_Editbuttons),
+            new PropertyMetadata(null, Selectors_Changed));
+
+        /// <summary>
+        /// A value set from markup bypasses the CLR setter; the visibility properties are raised
+        /// here (an empty name stands for all of them), so the buttons follow every change.
+        /// </summary>
+        private static void Selectors_Changed(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((UserControl_Editbuttons)d).OnPropertyChanged("");
+        }
 
 
         public event PropertyChangedEventHandler PropertyChanged;

@@ -51,10 +51,12 @@ namespace InterconnectMapper
 
         /// <summary>
         /// The category whose key is the type shortcut; "H" and the shortcuts listed in
-        /// allDataElementTypes have theirs, and every other shortcut is edited as a string.
+        /// allDataElementTypes have theirs, and every other shortcut is edited as a string. So is
+        /// "float", the receiver's factor/offset pair, which the float input would not give back.
         /// </summary>
         private string CategoryOf(string type_shortcut)
         {
+            if (type_shortcut == dataElement.allDataElementTypesFloat) return dataElement.String;
             if (type_shortcut == "H") return dataElement.Hilobytesread;
             if (type_shortcut != null && categories.ContainsKey(type_shortcut)) return type_shortcut;
             if (dataElement.allDataElementTypes.Split(',').Contains(type_shortcut)) return dataElement.allDataElementTypes;

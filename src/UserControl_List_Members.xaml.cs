@@ -56,10 +56,15 @@ namespace InterconnectMapper
             }
         }
 
+        /// <summary>
+        /// Shows the list anew; the selection the old list drops is no pick, so it is kept.
+        /// </summary>
         public void Refresh()
         {
+            selectingByCode = true;
             theList.ItemsSource = null;
             theList.ItemsSource = ShowsReceiveblocks ? Plant.activeMember_RECEIVER?.Receiveblocks : Plant.Members;
+            selectingByCode = false;
             SelectedIndex = (selectedIndex < theList.Items.Count) ? selectedIndex : -1;
         }
 
@@ -141,7 +146,8 @@ namespace InterconnectMapper
         private void theList_Drop(object sender, DragEventArgs e)
         {
             DragdataMemberToMember dd = e.Data.GetData(typeof(DragdataMemberToMember)) as DragdataMemberToMember;
-            FrameworkElement row = e.OriginalSource as FrameworkElement;
+            // The row holding the hit element, which may be a Run of its text.
+            ListBoxItem row = ItemsControl.ContainerFromElement(theList, (DependencyObject)e.OriginalSource) as ListBoxItem;
             Member target = MemberOf(row?.DataContext);
             if (dd != null && target != null)
             {

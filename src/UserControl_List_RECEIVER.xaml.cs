@@ -1,4 +1,4 @@
-using System.Collections;
+using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -17,7 +17,7 @@ namespace InterconnectMapper
 
         protected override ListView View { get { return theView; } }
         protected override ItemsControl Errors { get { return theErrors; } }
-        protected override IEnumerable ShownList { get { return Plant.activeReceiveblock_RECEIVER?.Receivers; } }
+        protected override ObservableCollection<object> ShownList { get { return Plant.activeReceiveblock_RECEIVER?.Receivers; } }
 
         protected override void Insert(data_base dataset, int position)
         {

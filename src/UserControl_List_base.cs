@@ -1,6 +1,7 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace InterconnectMapper
@@ -20,7 +21,7 @@ namespace InterconnectMapper
         /// <summary>
         /// The shown list; null when nothing is active.
         /// </summary>
-        protected abstract IEnumerable ShownList { get; }
+        protected abstract ObservableCollection<object> ShownList { get; }
         /// <summary>
         /// Inserts at position into the shown list; -1 appends.
         /// </summary>
@@ -67,6 +68,38 @@ namespace InterconnectMapper
                     return;
             }
             Redraw();
+        }
+
+        /// <summary>
+        /// Up and down move the selected entry, which stays selected; cut removes it.
+        /// </summary>
+        public void Action_FromNavigator(NavigatorActions action)
+        {
+            int index = View.SelectedIndex;
+            if (ShownList == null || index < 0) return;
+            switch (action)
+            {
+                case NavigatorActions.ACTION_up:
+                    index = Helpers.MoveMemberUp(ShownList, index);
+                    break;
+                case NavigatorActions.ACTION_down:
+                    index = Helpers.MoveMemberDown(ShownList, index);
+                    break;
+                case NavigatorActions.ACTION_cut:
+                    RemoveAt(index);
+                    index = -1;
+                    break;
+            }
+            Redraw();
+            View.SelectedIndex = index;
+        }
+
+        /// <summary>
+        /// The navigator buttons carry their action in Tag.
+        /// </summary>
+        protected void Navigator_Click(object sender, RoutedEventArgs e)
+        {
+            Action_FromNavigator((NavigatorActions)((Button)sender).Tag);
         }
 
         protected void Report(string command, dynamic data)

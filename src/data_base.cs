@@ -162,6 +162,9 @@ namespace InterconnectMapper
                     aproblem = d < minimum || d > maximum;
                     break;
                 case ("INT"):
+                // the sender's register offset and the receiver's address are integers too
+                case ("%RW%"):
+                case ("uint8"):
                     // INT values that do not parse read as 0, so they pass whenever 0 lies within
                     // the range.
                     aproblem = element.value_asInt < minimum || element.value_asInt > maximum;

@@ -76,6 +76,12 @@ namespace InterconnectMapper.Tests
             Assert.False(sender.Validity["Address"]);
             Assert.Equal("", sender.InfoText["Datatype"]);
             Assert.Equal("ERROR in parameter Address: Invalid entry", sender.InfoText["Address"]);
+
+            sender.Address = new dataElement("300", "%RW%");
+            sender.CheckValidity();
+
+            Assert.False(sender.Validity["Address"]);
+            Assert.Equal("ERROR in parameter Address: value 300 is out of range (0 .. 243)", sender.InfoText["Address"]);
         }
     }
 }
