@@ -32,7 +32,7 @@ namespace InterconnectMapper.Tests
                     using (ZipArchive scp = ZipFile.OpenRead(scpFile))
                         maps = scp.Entries.Select(entry => entry.Name + ":" + new StreamReader(entry.Open()).ReadToEnd()).ToArray();
                 }
-                catch (IOException) { }
+                catch (Exception e) when (e is IOException || e is InvalidDataException) { }
             }
             Assert.Equal(new[] { "s.map:SENDER: 12 UINT", "r.map:RECEIVER: B0 BYTE" }, maps);
         }
