@@ -24,7 +24,7 @@ namespace InterconnectMapper
             string link = "";
             string descript_1 = "";
 
-            var reader = new StreamReader(File.OpenRead(filename));
+            using (var reader = new StreamReader(File.OpenRead(filename)))
             while (!reader.EndOfStream)
             {
                 string line = reader.ReadLine().Trim();
@@ -74,7 +74,6 @@ namespace InterconnectMapper
                     }
                 }
             }
-            reader.Close();
 
         }
         [MethodImpl(MethodImplOptions.NoInlining)]

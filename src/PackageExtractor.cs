@@ -27,6 +27,8 @@ namespace InterconnectMapper
 			try
 			{
 				FlovParnm_path = destDirPath_;
+				// The identifiers describe only this package, so a key it lacks stays empty.
+				productFamilyDescrS = databaseNameS = deviceRevisionS = ProjectReleaseS = "";
 				// Extraction fails when target files already exist, so with overwrite set the
 				// whole folder is removed first.
 				if(overwrite_ && Directory.Exists(FlovParnm_path))

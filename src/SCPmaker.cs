@@ -42,11 +42,11 @@ namespace InterconnectMapper
 
 
 
-            // The arguments are joined with single spaces and no quoting. Process.Start returns
-            // without waiting, so the generator keeps running after make returns.
-            string argumentstring = "Application " + application + " " + mappingfilename1 + "-" + mappingfilename2 + "-" + "plant.txt" + " " +
-                                         mappingfilename_source1 + " " + mappingfilename_source2 + " " + Path.Combine(temppath,"DataConnectionCreator.txt") + " " +
-                                         tempexefile + " " + SCPfileName + " ";
+            // Each argument is quoted, so a name or path with spaces stays one argument. Process.Start
+            // returns without waiting, so the generator keeps running after make returns.
+            string argumentstring = "Application \"" + application + "\" \"" + mappingfilename1 + "-" + mappingfilename2 + "-" + "plant.txt" + "\" \"" +
+                                         mappingfilename_source1 + "\" \"" + mappingfilename_source2 + "\" \"" + Path.Combine(temppath,"DataConnectionCreator.txt") + "\" \"" +
+                                         tempexefile + "\" \"" + SCPfileName + "\" ";
 
             // start the starter
             Process.Start(starter, argumentstring);

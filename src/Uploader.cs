@@ -98,9 +98,8 @@ namespace InterconnectMapper
                 req.Credentials = new NetworkCredential(UserId, Password);
                 // The upload takes place as the request stream is written and closed; no response
                 // is read, so success means no WebException was raised.
-                Stream reqFile = req.GetRequestStream();
-                reqFile.Write(data, 0, data.Length);
-                reqFile.Close();
+                using (Stream reqFile = req.GetRequestStream())
+                    reqFile.Write(data, 0, data.Length);
 
             }
             catch (WebException e)
@@ -197,12 +196,10 @@ namespace InterconnectMapper
             try
             {
                 WebRequest request = WebRequest.Create(uri);
-                WebResponse response = request.GetResponse();
-                
-                StreamReader sr = new StreamReader(response.GetResponseStream());
-                string data = sr.ReadToEnd();
-                sr.Close();
-                response.Close();
+                string data;
+                using (WebResponse response = request.GetResponse())
+                using (StreamReader sr = new StreamReader(response.GetResponseStream()))
+                    data = sr.ReadToEnd();
 
                 apireturn = Helpers.ParseAPI_v1_model_list(data);
                 Models = Helpers.ModelsFromAPI_v1_model_list(apireturn);

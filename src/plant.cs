@@ -1322,10 +1322,10 @@ namespace InterconnectMapper
                 // end with its own separator to act as a folder.
                 Directory.CreateDirectory(temp_folder);
 
-                // File.Copy does not overwrite here. A file with the same name left in the member
-                // folder by an earlier run makes it throw.
-                File.Copy(Search_send, Path.Combine(temp_folder, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5210)));
-                File.Copy(Search_rcv, Path.Combine(temp_folder, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5190)));
+                // A file with the same name left in the member folder by an earlier run is
+                // overwritten.
+                File.Copy(Search_send, Path.Combine(temp_folder, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5210)), true);
+                File.Copy(Search_rcv, Path.Combine(temp_folder, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5190)), true);
 
                 SCPmaker.make(Search_send, Search_rcv, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5210), MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5190), ((Member)i).Name, Path.Combine(targetpath, ((Member)i).Name + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9924) + ((Member)i).Handoff + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9924) + ((Member)i).Id + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9930)), DEBUGging, applicationpath, temppath);
             }

@@ -52,5 +52,18 @@ namespace InterconnectMapper.Tests
             Assert.Equal("Could not find production family, database, and/or device revision",
                 PackageExtractor.UnpackageAndGuts(zip, Path.Combine(folder, "unpacked"), true));
         }
+
+        [Fact]
+        public void APackageLackingAKeyIsRefusedAfterAGoodOne()
+        {
+            string dest = Path.Combine(folder, "unpacked");
+            Assert.Equal("", PackageExtractor.UnpackageAndGuts(MakeZip("unpacked_config_files/Qualify_input.txt",
+                "productFamilyDescr PF1\ndatabaseName DB1\ndeviceRevision 7\n"), dest, true));
+            File.Delete(Path.Combine(folder, "package.zip"));
+
+            Assert.NotEqual("", PackageExtractor.UnpackageAndGuts(MakeZip("unpacked_config_files/Qualify_input.txt",
+                "productFamilyDescr PF2\ndatabaseName DB2\n"), dest, true));
+            Assert.Equal("", PackageExtractor.Get_deviceRevision());
+        }
     }
 }

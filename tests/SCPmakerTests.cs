@@ -12,7 +12,7 @@ namespace InterconnectMapper.Tests
         [Fact]
         public void StarterBesideTheProgramWritesBothMapsIntoTheSCPFile()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "INM_scp_" + Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(Path.GetTempPath(), "INM scp " + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             string send = Path.Combine(folder, "send_source.txt");
             string receive = Path.Combine(folder, "receive_source.txt");

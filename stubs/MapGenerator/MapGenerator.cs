@@ -13,7 +13,7 @@ namespace MapGenerator
         /// <summary>
         /// The arguments end in "&lt;send&gt;-&lt;receive&gt;-plant.txt", the send map source, the
         /// receive map source, the settings file, the generator copy and the SCP file. They are
-        /// taken from the end, since the application name before them may hold spaces.
+        /// taken from the end.
         /// </summary>
         static void Main(string[] args)
         {
