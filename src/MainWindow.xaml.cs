@@ -331,12 +331,18 @@ namespace InterconnectMapper
                     // these files.
                     string sendfile = System.IO.Path.Combine(User_path_temp, "Member_" + m.Id.ToString() + "send.guid");
                     string receivefile = System.IO.Path.Combine(User_path_temp, "Member_" + m.Id.ToString() + "receive.guid");
+                    // Copies from an earlier check are removed, so a file that cannot be had now
+                    // is reported as not ok.
+                    File.Delete(sendfile);
+                    File.Delete(receivefile);
                     if (m.Is_file)
                     {
-                        // For file members, IP_address holds a folder path; existing copies in
-                        // temp are overwritten.
-                        File.Copy(System.IO.Path.Combine(m.IP_address, "send.guid"), sendfile, true);
-                        File.Copy(System.IO.Path.Combine(m.IP_address, "receive.guid"), receivefile, true);
+                        // For file members, IP_address holds a folder path; a GUID file missing
+                        // there is not copied.
+                        if (File.Exists(System.IO.Path.Combine(m.IP_address, "send.guid")))
+                            File.Copy(System.IO.Path.Combine(m.IP_address, "send.guid"), sendfile, true);
+                        if (File.Exists(System.IO.Path.Combine(m.IP_address, "receive.guid")))
+                            File.Copy(System.IO.Path.Combine(m.IP_address, "receive.guid"), receivefile, true);
                         string diagnosis;
                         Helpers.DiagnoseGUIDs(sendfile, receivefile, Plant.ActiveGUID, out diagnosis);
                         results.Add("Member " + m.Id.ToString() + ": " + diagnosis);
@@ -351,13 +357,13 @@ namespace InterconnectMapper
                     }
                     else if (m.Is_simu)
                     {
-                        // This text is reported when SimuName is empty, the model is unknown or
-                        // the instance is not listed.
+                        // This text is reported when SimuName is empty, the service gives no list,
+                        // the model is unknown or the instance is not listed.
                         string diagnosis = "simulation model not found";
                         Dictionary<string, Dictionary<string, Dictionary<string, string>>> models;
                         List<string> names, instances;
                         Uploader.ModelsInSimu_Web(m.IP_address, "", out names, out instances, out models);
-                        if (!string.IsNullOrEmpty(m.SimuName) && models.ContainsKey(m.SimuName))
+                        if (!string.IsNullOrEmpty(m.SimuName) && models != null && models.ContainsKey(m.SimuName))
                         {
                             Dictionary<string, Dictionary<string, string>> model = models[m.SimuName];
                             // Only the text before the first colon names the instance:

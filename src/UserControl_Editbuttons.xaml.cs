@@ -16,7 +16,7 @@ namespace InterconnectMapper
         public Func<EditbuttonActions, int> callback = null;
         /// <summary>
         /// Each button is shown only if its name occurs in Selectors; otherwise it is collapsed and
-        /// takes no space.
+        /// takes no space. "add" is looked up as a whole entry, since it also occurs in "addAtEnd".
         /// </summary>
         public Visibility replace_visibility
         {
@@ -31,7 +31,7 @@ namespace InterconnectMapper
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                if (Selectors.Contains("add")) return System.Windows.Visibility.Visible; else return System.Windows.Visibility.Collapsed;
+                if (Selectors.Split(',').Contains("add")) return System.Windows.Visibility.Visible; else return System.Windows.Visibility.Collapsed;
             }
         }
         public Visibility addatend_visibility
@@ -103,7 +103,7 @@ namespace InterconnectMapper
         }
 
         /// <summary>
-        /// Holds button names such as "replace,add,check"; the visibility getters only test whether
+        /// Holds button names such as "replace,add,check"; the visibility getters test whether
         /// each name occurs in the string.
         /// </summary>
         public static readonly DependencyProperty Selectors_Property = DependencyProperty.Register("Selectors", typeof(string), typeof(UserControl_Editbuttons),

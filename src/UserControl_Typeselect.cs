@@ -80,7 +80,17 @@ namespace InterconnectMapper
         /// The comma-free list of allowed category keys, as one string. Each *_visibility getter
         /// searches it for its own key.
         /// </summary>
-        public static readonly DependencyProperty Selectors_Property = DependencyProperty.Register("Selectors", typeof(string), typeof(UserControl_Typeselect));
+        public static readonly DependencyProperty Selectors_Property = DependencyProperty.Register("Selectors", typeof(string), typeof(UserControl_Typeselect),
+            new PropertyMetadata(null, Selectors_Changed));
+
+        /// <summary>
+        /// A value set from markup or a binding bypasses the CLR setter; the properties are raised
+        /// here (an empty name stands for all of them), so the buttons follow every change.
+        /// </summary>
+        private static void Selectors_Changed(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((UserControl_Typeselect)d).NotifyPropertyChanged("");
+        }
         public string Selectors
         {
             get

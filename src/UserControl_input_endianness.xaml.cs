@@ -27,17 +27,16 @@ namespace InterconnectMapper
             }
             set
             {
-                // Any value failing the "endianness_data" check is stored as "Little Endian",
-                // though the label still shows the input.
+                // Any value failing the "endianness_data" check is stored and shown as "Little
+                // Endian". The toggle follows the stored value, so the next click switches it.
                 _value = (dataElement.is_valid("endianness_data", value)) ? value : "Little Endian";
-                theNumber.Content = value;
+                _currentOption = _value == "Big Endian";
+                theNumber.Content = _value;
             }
         }
 
         private void theNumber_Click(object sender, MouseButtonEventArgs e)
         {
-            // The toggle state is independent of values set from outside, so the first click after
-            // an outside "Big Endian" sets "Big Endian" again.
             _currentOption = !_currentOption;
 
             Value_string = (_currentOption) ? "Big Endian" : "Little Endian";

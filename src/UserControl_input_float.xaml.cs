@@ -25,21 +25,21 @@ namespace InterconnectMapper
         }
 
         /// <summary>
-        /// The sign is always written, since the setter takes a value without one as +0.0.
+        /// Only a minus is emitted; a plus sign is implied, so "+1.5" round-trips as "1.5".
         /// </summary>
         public override string Value_string
         {
             get
             {
                 string s = "";
-                s += Inputfield_sign;
+                if (Inputfield_sign == "-") s += Inputfield_sign;
                 s += Inputfield;
                 return s;
             }
             set
             {
-                // Any value without a sign character, including an unsigned number like "1.5",
-                // resets the field to +0.0.
+                // A value without a sign character, such as "1.5", is positive; text that is no
+                // number then reads as 0.0.
                 Regex r = new Regex(@"[-+]");
                 if (r.IsMatch(value))
                     {
@@ -50,7 +50,7 @@ namespace InterconnectMapper
                     }
                 else
                     {
-                        Inputfield = "0.0";
+                        Inputfield = value;
                         Inputfield_sign = "+";
                     }
             }

@@ -137,14 +137,14 @@ namespace InterconnectMapper
             if (indexTexts.SelectedItem != null)
             {
                 // Splits on ':' so the index comes before the first colon; a colon inside the
-                // description cuts it short.
+                // description cuts it short. The spaces around " : " are trimmed off.
                 string[] s = (indexTexts.SelectedItem.ToString()).Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
                 if (s.Count() > 1)
                 {
-                    Descript.Text = s[1];
+                    Descript.Text = s[1].Trim();
                     // Setting the index text runs theIndex_TextChanged, which rewrites the
                     // description from the database.
-                    theIndex.Text = s[0];
+                    theIndex.Text = s[0].Trim();
                 }
             }
         }
