@@ -37,16 +37,15 @@ namespace InterconnectMapper
             set
             {
                 _value = (dataElement.is_valid("bool_data", value)) ? value : "FALSE";
-                // The label shows the raw input even when the stored value fell back to "FALSE",
-                // so display and stored value can differ.
-                theNumber.Content = value;
+                // The label shows the stored value, and the toggle follows it, so the next click
+                // switches it.
+                _currentOption = _value == "TRUE";
+                theNumber.Content = _value;
             }
         }
 
         private void theNumber_Click(object sender, MouseButtonEventArgs e)
         {
-            // The toggle tracks clicks only; setting Value_string from outside does not update it,
-            // so the next click may show the same text again.
             _currentOption = !_currentOption;
 
             Value_string = (_currentOption) ? "TRUE" : "FALSE";

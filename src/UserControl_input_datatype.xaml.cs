@@ -28,7 +28,8 @@ namespace InterconnectMapper
             set
             {
                 _value = (dataElement.is_valid("datatype_data", value)) ? value : "U8";
-                theNumber.Content = value;
+                // The label shows the stored value.
+                theNumber.Content = _value;
             }
         }
 
@@ -37,9 +38,8 @@ namespace InterconnectMapper
         /// </summary>
         private void theNumber_Click(object sender, MouseButtonEventArgs e)
         {
-            // currentOption holds the cycle position and is not changed by setting Value_string,
-            // so after an outside value the next click continues from the last clicked position,
-            // e.g. "U32" set externally with currentOption 0 goes to "S8".
+            // The cycle goes on from the value set last, also from outside, e.g. "U32" goes to "U8".
+            currentOption = System.Array.IndexOf(new string[] { "U8", "S8", "U16", "S16", "U32" }, Value_string);
             switch (currentOption)
             {
                 case 0:
