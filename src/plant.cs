@@ -1195,7 +1195,8 @@ namespace InterconnectMapper
             }
 
             int counter = 0;
-            foreach (Member i in this.Members)
+            // A copy is walked, so the list may change while an upload waits.
+            foreach (Member i in this.Members.ToList())
             {
                 // The position-based prefix keeps each member's temp files apart within one run.
                 counter += 1;
