@@ -339,10 +339,12 @@ namespace InterconnectMapper
                     {
                         // For file members, IP_address holds a folder path; a GUID file missing
                         // there is not copied.
-                        if (File.Exists(System.IO.Path.Combine(m.IP_address, "send.guid")))
-                            File.Copy(System.IO.Path.Combine(m.IP_address, "send.guid"), sendfile, true);
-                        if (File.Exists(System.IO.Path.Combine(m.IP_address, "receive.guid")))
-                            File.Copy(System.IO.Path.Combine(m.IP_address, "receive.guid"), receivefile, true);
+                        string sendsource = System.IO.Path.Combine(m.IP_address, "send.guid");
+                        string receivesource = System.IO.Path.Combine(m.IP_address, "receive.guid");
+                        if (File.Exists(sendsource))
+                            File.Copy(sendsource, sendfile, true);
+                        if (File.Exists(receivesource))
+                            File.Copy(receivesource, receivefile, true);
                         string diagnosis;
                         Helpers.DiagnoseGUIDs(sendfile, receivefile, Plant.ActiveGUID, out diagnosis);
                         results.Add("Member " + m.Id.ToString() + ": " + diagnosis);
