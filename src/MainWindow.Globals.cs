@@ -96,12 +96,12 @@ namespace InterconnectMapper
         #endregion
 
         // simulation names & simulation instances
-        private List<string> packagefilter_empty = new List<string>();
+        private List<string> simuNames = new List<string>();
         /// <summary>
         /// Both lists are replaced by Uploader.ModelsInSimu_Web whenever a Simulation or Instance
         /// context menu opens. The numbered menu-click handlers index into them afterwards.
         /// </summary>
-        private List<string> packagefilter_sender = new List<string>();
+        private List<string> simuInstances = new List<string>();
 
         /// <summary>
         /// The program's resources; a key without an entry gives null.

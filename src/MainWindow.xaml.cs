@@ -112,10 +112,10 @@ namespace InterconnectMapper
             Plant.Init();
 
             // set member selectors
-            Send_Memberselector.Callback_from_list = CallbackFunctionFromMemberSelectorList;
-            Receive_Memberselector.Callback_from_list = CallbackFunctionFromMemberSelectorList1;
+            Send_Memberselector.Callback_from_list = CallbackFunctionFromSendMemberSelectorList;
+            Receive_Memberselector.Callback_from_list = CallbackFunctionFromReceiveMemberSelectorList;
             Receiveblock_Memberselector.Callback_from_list = CallbackFunctionFromReceiveblockSelectorList;
-            Visu_Memberselector.Callback_from_list = CallbackFunctionFromMemberSelectorList2;
+            Visu_Memberselector.Callback_from_list = CallbackFunctionFromVisuMemberSelectorList;
 
             // set sender list
             editorSENDER.Callback_from_editor = Action_from_SENDER_editor;
@@ -174,9 +174,9 @@ namespace InterconnectMapper
             // The licensing dialog expects a WinForms IWin32Window as owner, and a NativeWindow
             // bound to this WPF window's handle serves as one. The result only affects later
             // isLicensed checks; no change notification is raised for it.
-            System.Windows.Forms.IWin32Window owner = new System.Windows.Forms.NativeWindow();
+            System.Windows.Forms.NativeWindow owner = new System.Windows.Forms.NativeWindow();
             System.Windows.Interop.WindowInteropHelper helper = new System.Windows.Interop.WindowInteropHelper(this);
-            ((System.Windows.Forms.NativeWindow)owner).AssignHandle(helper.Handle);
+            owner.AssignHandle(helper.Handle);
             isLicensed = License.CreateLicense(owner);
         }
         #endregion
@@ -218,8 +218,7 @@ namespace InterconnectMapper
             };
             // ShowDialog returns a nullable bool. Only true means the user confirmed; false and
             // null both cancel.
-            bool? xyz = dlg.ShowDialog();
-            if (xyz == true) {
+            if (dlg.ShowDialog() == true) {
                 // Assigning projectfile updates the window title through Headerline. The four
                 // member selectors are refreshed after the load so they show the loaded project.
                 projectfile = dlg.FileName;
@@ -268,8 +267,7 @@ namespace InterconnectMapper
                 FilterIndex = 1,
                 RestoreDirectory = true
             };
-            bool? xyz = dlg.ShowDialog();
-            if (xyz == true) {
+            if (dlg.ShowDialog() == true) {
                 // The chosen path becomes the project file, so later plain saves and the window
                 // title use it.
                 projectfile = dlg.FileName;
@@ -481,8 +479,7 @@ namespace InterconnectMapper
                 RestoreDirectory = true,
 				InitialDirectory = path_DocSave
             };
-            bool? xyz = dlg.ShowDialog();
-            if (xyz == true) {
+            if (dlg.ShowDialog() == true) {
                 // Only the folder of the chosen file is kept and stored, and it opens the next
                 // documentation dialog.
                 path_DocSave = System.IO.Path.GetDirectoryName(dlg.FileName);
@@ -516,21 +513,20 @@ namespace InterconnectMapper
 		{
 		}
 		private void MainWindow_SizeChanged(object sender, SizeChangedEventArgs e){
-				var w = e.NewSize.Width;
 				var h = e.NewSize.Height;
 			// Both lists fill the window height minus a zoom-scaled allowance, but never drop
 			// below the height they get at the threshold. With ZOOMFACTOR 1.0 the threshold is 840
 			// and the allowance 670. A window 1000 high gives lists of 330, and any height up to
 			// 840 gives 170. With 0.95 the minimum is 798 - 636.5 = 161.5.
-			double ug = (double)(840 * ZOOMFACTOR);
-			double diff = (double)(670 * ZOOMFACTOR);
-			if (h > ug) {
-                listSENDER.theView.Height = h - diff;
-                listRECEIVER.theView.Height = h - diff;
+			double threshold = 840 * ZOOMFACTOR;
+			double allowance = 670 * ZOOMFACTOR;
+			if (h > threshold) {
+                listSENDER.theView.Height = h - allowance;
+                listRECEIVER.theView.Height = h - allowance;
             }
             else {
-                listSENDER.theView.Height = ug - diff;
-                listRECEIVER.theView.Height = ug - diff;
+                listSENDER.theView.Height = threshold - allowance;
+                listRECEIVER.theView.Height = threshold - allowance;
             }
 
             // save this window-size setting when window is loaded
@@ -656,16 +652,16 @@ namespace InterconnectMapper
         {
             if (Plant.IsLoggedin)
             {
-                List<string> loginnames = new List<string>();
+                List<string> memberpasswords = new List<string>();
                 for (int i = 0; i < Plant.Members.Count; i++)
                 {
-                    loginnames.Add(((Member)Plant.Members[i]).Password);
+                    memberpasswords.Add(((Member)Plant.Members[i]).Password);
                 }
                 Plant.PasswordHash = Crypto.HashPassword(Plant.NewLoginpassword, "SALT_PLACEHOLDER");
                 Plant.Loginpassword = Plant.NewLoginpassword;
                 for (int i = 0; i < Plant.Members.Count; i++)
                 {
-                    ((Member)Plant.Members[i]).Password = loginnames[i];
+                    ((Member)Plant.Members[i]).Password = memberpasswords[i];
                 }
             }
             else
@@ -712,11 +708,11 @@ namespace InterconnectMapper
             TextBox tb = sender as TextBox;
             if (tb == null)
                 return;
-            Member old_item = tb.DataContext as Member;
-            if (old_item == null)
+            Member member = tb.DataContext as Member;
+            if (member == null)
                 return;
 
-            ContextMenu cm = tb.ContextMenu as ContextMenu;
+            ContextMenu cm = tb.ContextMenu;
             if(cm == null) {
                 return;
             }
@@ -726,11 +722,11 @@ namespace InterconnectMapper
 
             // Both fields are replaced on every opening, so the indices used by the click handlers
             // match what this menu showed.
-            Uploader.ModelsInSimu_Web(old_item.IP_address, "", out packagefilter_empty, out packagefilter_sender, out target_models);
+            Uploader.ModelsInSimu_Web(member.IP_address, "", out simuNames, out simuInstances, out target_models);
 
-            if (packagefilter_empty != null) {
+            if (simuNames != null) {
                 int i = 0;
-                foreach (string p in packagefilter_empty) {
+                foreach (string p in simuNames) {
                     if (i < n) {
                         MenuItem mi = cm.Items[i++] as MenuItem;
                         if (mi == null) {
@@ -761,11 +757,11 @@ namespace InterconnectMapper
             TextBox tb = sender as TextBox;
             if (tb == null)
                 return;
-            Member old_item = tb.DataContext as Member;
-            if (old_item == null)
+            Member member = tb.DataContext as Member;
+            if (member == null)
                 return;
 
-            ContextMenu cm = tb.ContextMenu as ContextMenu;
+            ContextMenu cm = tb.ContextMenu;
             if(cm == null) {
                 return;
             }
@@ -773,11 +769,11 @@ namespace InterconnectMapper
             int n = cm.Items.Count;
             Dictionary<string, Dictionary<string, Dictionary<string,string>>> target_models = null;
 
-            Uploader.ModelsInSimu_Web(old_item.IP_address, old_item.SimuName, out packagefilter_empty, out packagefilter_sender, out target_models);
+            Uploader.ModelsInSimu_Web(member.IP_address, member.SimuName, out simuNames, out simuInstances, out target_models);
 
-            if (packagefilter_empty != null) {
+            if (simuNames != null) {
                 int i = 0;
-                foreach (string p in packagefilter_sender) {
+                foreach (string p in simuInstances) {
                     if (i < n) {
                         MenuItem mi = cm.Items[i++] as MenuItem;
                         if (mi == null) {
@@ -812,10 +808,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_empty == null || packagefilter_empty.Count < 1) {
+            if (simuNames == null || simuNames.Count < 1) {
                 return;
             }
-            item.SimuName = packagefilter_empty[0];
+            item.SimuName = simuNames[0];
         }
 
         private void LoginField2_Menuclick(object sender, RoutedEventArgs e) {
@@ -827,10 +823,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_empty == null || packagefilter_empty.Count < 2) {
+            if (simuNames == null || simuNames.Count < 2) {
                 return;
             }
-            item.SimuName = packagefilter_empty[1];
+            item.SimuName = simuNames[1];
         }
 
         private void LoginField3_Menuclick(object sender, RoutedEventArgs e) {
@@ -842,10 +838,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_empty == null || packagefilter_empty.Count < 3) {
+            if (simuNames == null || simuNames.Count < 3) {
                 return;
             }
-            item.SimuName = packagefilter_empty[2];
+            item.SimuName = simuNames[2];
         }
 
         private void LoginField4_Menuclick(object sender, RoutedEventArgs e) {
@@ -857,10 +853,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_empty == null || packagefilter_empty.Count < 4) {
+            if (simuNames == null || simuNames.Count < 4) {
                 return;
             }
-            item.SimuName = packagefilter_empty[3];
+            item.SimuName = simuNames[3];
         }
 
         private void LoginField5_Menuclick(object sender, RoutedEventArgs e) {
@@ -872,10 +868,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_empty == null || packagefilter_empty.Count < 5) {
+            if (simuNames == null || simuNames.Count < 5) {
                 return;
             }
-            item.SimuName = packagefilter_empty[4];
+            item.SimuName = simuNames[4];
         }
 
         private void LoginField6_Menuclick(object sender, RoutedEventArgs e) {
@@ -887,10 +883,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_empty == null || packagefilter_empty.Count < 6) {
+            if (simuNames == null || simuNames.Count < 6) {
                 return;
             }
-            item.SimuName = packagefilter_empty[5];
+            item.SimuName = simuNames[5];
         }
 
         private void LoginField7_Menuclick(object sender, RoutedEventArgs e) {
@@ -902,10 +898,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_empty == null || packagefilter_empty.Count < 7) {
+            if (simuNames == null || simuNames.Count < 7) {
                 return;
             }
-            item.SimuName = packagefilter_empty[6];
+            item.SimuName = simuNames[6];
         }
 
         private void LoginField8_Menuclick(object sender, RoutedEventArgs e) {
@@ -917,10 +913,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_empty == null || packagefilter_empty.Count < 8) {
+            if (simuNames == null || simuNames.Count < 8) {
                 return;
             }
-            item.SimuName = packagefilter_empty[7];
+            item.SimuName = simuNames[7];
         }
 
         private void LoginField9_Menuclick(object sender, RoutedEventArgs e) {
@@ -932,10 +928,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_empty == null || packagefilter_empty.Count < 9) {
+            if (simuNames == null || simuNames.Count < 9) {
                 return;
             }
-            item.SimuName = packagefilter_empty[8];
+            item.SimuName = simuNames[8];
         }
 
         private void LoginField10_Menuclick(object sender, RoutedEventArgs e) {
@@ -947,10 +943,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_empty == null || packagefilter_empty.Count < 10) {
+            if (simuNames == null || simuNames.Count < 10) {
                 return;
             }
-            item.SimuName = packagefilter_empty[9];
+            item.SimuName = simuNames[9];
         }
 
         private void LoginField11_Menuclick(object sender, RoutedEventArgs e) {
@@ -962,10 +958,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_empty == null || packagefilter_empty.Count < 11) {
+            if (simuNames == null || simuNames.Count < 11) {
                 return;
             }
-            item.SimuName = packagefilter_empty[10];
+            item.SimuName = simuNames[10];
         }
 
         private void LoginField12_Menuclick(object sender, RoutedEventArgs e) {
@@ -977,10 +973,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_empty == null || packagefilter_empty.Count < 12) {
+            if (simuNames == null || simuNames.Count < 12) {
                 return;
             }
-            item.SimuName = packagefilter_empty[11];
+            item.SimuName = simuNames[11];
         }
 
         private void LoginField13_Menuclick(object sender, RoutedEventArgs e) {
@@ -992,10 +988,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_empty == null || packagefilter_empty.Count < 13) {
+            if (simuNames == null || simuNames.Count < 13) {
                 return;
             }
-            item.SimuName = packagefilter_empty[12];
+            item.SimuName = simuNames[12];
         }
 
         private void LoginField14_Menuclick(object sender, RoutedEventArgs e) {
@@ -1007,10 +1003,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_empty == null || packagefilter_empty.Count < 14) {
+            if (simuNames == null || simuNames.Count < 14) {
                 return;
             }
-            item.SimuName = packagefilter_empty[13];
+            item.SimuName = simuNames[13];
         }
 
         private void LoginField15_Menuclick(object sender, RoutedEventArgs e) {
@@ -1022,10 +1018,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_empty == null || packagefilter_empty.Count < 15) {
+            if (simuNames == null || simuNames.Count < 15) {
                 return;
             }
-            item.SimuName = packagefilter_empty[14];
+            item.SimuName = simuNames[14];
         }
 
         private void LoginField16_Menuclick(object sender, RoutedEventArgs e) {
@@ -1037,10 +1033,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_empty == null || packagefilter_empty.Count < 16) {
+            if (simuNames == null || simuNames.Count < 16) {
                 return;
             }
-            item.SimuName = packagefilter_empty[15];
+            item.SimuName = simuNames[15];
         }
 
         private void LoginField17_Menuclick(object sender, RoutedEventArgs e) {
@@ -1052,10 +1048,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_empty == null || packagefilter_empty.Count < 17) {
+            if (simuNames == null || simuNames.Count < 17) {
                 return;
             }
-            item.SimuName = packagefilter_empty[16];
+            item.SimuName = simuNames[16];
         }
 
         private void LoginField18_Menuclick(object sender, RoutedEventArgs e) {
@@ -1067,10 +1063,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_empty == null || packagefilter_empty.Count < 18) {
+            if (simuNames == null || simuNames.Count < 18) {
                 return;
             }
-            item.SimuName = packagefilter_empty[17];
+            item.SimuName = simuNames[17];
         }
 
         private void LoginField19_Menuclick(object sender, RoutedEventArgs e) {
@@ -1082,10 +1078,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_empty == null || packagefilter_empty.Count < 19) {
+            if (simuNames == null || simuNames.Count < 19) {
                 return;
             }
-            item.SimuName = packagefilter_empty[18];
+            item.SimuName = simuNames[18];
         }
 
         private void LoginField20_Menuclick(object sender, RoutedEventArgs e) {
@@ -1097,10 +1093,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_empty == null || packagefilter_empty.Count < 20) {
+            if (simuNames == null || simuNames.Count < 20) {
                 return;
             }
-            item.SimuName = packagefilter_empty[19];
+            item.SimuName = simuNames[19];
         }
 
         /// <summary>
@@ -1116,10 +1112,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_sender == null || packagefilter_sender.Count < 1) {
+            if (simuInstances == null || simuInstances.Count < 1) {
                 return;
             }
-            item.SimuInstance = packagefilter_sender[0];
+            item.SimuInstance = simuInstances[0];
         }
 
         private void LoginSimuField2_Menuclick(object sender, RoutedEventArgs e) {
@@ -1131,10 +1127,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_sender == null || packagefilter_sender.Count < 2) {
+            if (simuInstances == null || simuInstances.Count < 2) {
                 return;
             }
-            item.SimuInstance = packagefilter_sender[1];
+            item.SimuInstance = simuInstances[1];
         }
 
         private void LoginSimuField3_Menuclick(object sender, RoutedEventArgs e) {
@@ -1146,10 +1142,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_sender == null || packagefilter_sender.Count < 3) {
+            if (simuInstances == null || simuInstances.Count < 3) {
                 return;
             }
-            item.SimuInstance = packagefilter_sender[2];
+            item.SimuInstance = simuInstances[2];
         }
 
         private void LoginSimuField4_Menuclick(object sender, RoutedEventArgs e) {
@@ -1161,10 +1157,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_sender == null || packagefilter_sender.Count < 4) {
+            if (simuInstances == null || simuInstances.Count < 4) {
                 return;
             }
-            item.SimuInstance = packagefilter_sender[3];
+            item.SimuInstance = simuInstances[3];
         }
 
         private void LoginSimuField5_Menuclick(object sender, RoutedEventArgs e) {
@@ -1176,10 +1172,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_sender == null || packagefilter_sender.Count < 5) {
+            if (simuInstances == null || simuInstances.Count < 5) {
                 return;
             }
-            item.SimuInstance = packagefilter_sender[4];
+            item.SimuInstance = simuInstances[4];
         }
 
         private void LoginSimuField6_Menuclick(object sender, RoutedEventArgs e) {
@@ -1191,10 +1187,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_sender == null || packagefilter_sender.Count < 6) {
+            if (simuInstances == null || simuInstances.Count < 6) {
                 return;
             }
-            item.SimuInstance = packagefilter_sender[5];
+            item.SimuInstance = simuInstances[5];
         }
 
         private void LoginSimuField7_Menuclick(object sender, RoutedEventArgs e) {
@@ -1206,10 +1202,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_sender == null || packagefilter_sender.Count < 7) {
+            if (simuInstances == null || simuInstances.Count < 7) {
                 return;
             }
-            item.SimuInstance = packagefilter_sender[6];
+            item.SimuInstance = simuInstances[6];
         }
 
         private void LoginSimuField8_Menuclick(object sender, RoutedEventArgs e) {
@@ -1221,10 +1217,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_sender == null || packagefilter_sender.Count < 8) {
+            if (simuInstances == null || simuInstances.Count < 8) {
                 return;
             }
-            item.SimuInstance = packagefilter_sender[7];
+            item.SimuInstance = simuInstances[7];
         }
 
         private void LoginSimuField9_Menuclick(object sender, RoutedEventArgs e) {
@@ -1236,10 +1232,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_sender == null || packagefilter_sender.Count < 9) {
+            if (simuInstances == null || simuInstances.Count < 9) {
                 return;
             }
-            item.SimuInstance = packagefilter_sender[8];
+            item.SimuInstance = simuInstances[8];
         }
 
         private void LoginSimuField10_Menuclick(object sender, RoutedEventArgs e) {
@@ -1251,10 +1247,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_sender == null || packagefilter_sender.Count < 10) {
+            if (simuInstances == null || simuInstances.Count < 10) {
                 return;
             }
-            item.SimuInstance = packagefilter_sender[9];
+            item.SimuInstance = simuInstances[9];
         }
 
         private void LoginSimuField11_Menuclick(object sender, RoutedEventArgs e) {
@@ -1266,10 +1262,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_sender == null || packagefilter_sender.Count < 11) {
+            if (simuInstances == null || simuInstances.Count < 11) {
                 return;
             }
-            item.SimuInstance = packagefilter_sender[10];
+            item.SimuInstance = simuInstances[10];
         }
 
         private void LoginSimuField12_Menuclick(object sender, RoutedEventArgs e) {
@@ -1281,10 +1277,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_sender == null || packagefilter_sender.Count < 12) {
+            if (simuInstances == null || simuInstances.Count < 12) {
                 return;
             }
-            item.SimuInstance = packagefilter_sender[11];
+            item.SimuInstance = simuInstances[11];
         }
 
         private void LoginSimuField13_Menuclick(object sender, RoutedEventArgs e) {
@@ -1296,10 +1292,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_sender == null || packagefilter_sender.Count < 13) {
+            if (simuInstances == null || simuInstances.Count < 13) {
                 return;
             }
-            item.SimuInstance = packagefilter_sender[12];
+            item.SimuInstance = simuInstances[12];
         }
 
         private void LoginSimuField14_Menuclick(object sender, RoutedEventArgs e) {
@@ -1311,10 +1307,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_sender == null || packagefilter_sender.Count < 14) {
+            if (simuInstances == null || simuInstances.Count < 14) {
                 return;
             }
-            item.SimuInstance = packagefilter_sender[13];
+            item.SimuInstance = simuInstances[13];
         }
 
         private void LoginSimuField15_Menuclick(object sender, RoutedEventArgs e) {
@@ -1326,10 +1322,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_sender == null || packagefilter_sender.Count < 15) {
+            if (simuInstances == null || simuInstances.Count < 15) {
                 return;
             }
-            item.SimuInstance = packagefilter_sender[14];
+            item.SimuInstance = simuInstances[14];
         }
 
         private void LoginSimuField16_Menuclick(object sender, RoutedEventArgs e) {
@@ -1341,10 +1337,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_sender == null || packagefilter_sender.Count < 16) {
+            if (simuInstances == null || simuInstances.Count < 16) {
                 return;
             }
-            item.SimuInstance = packagefilter_sender[15];
+            item.SimuInstance = simuInstances[15];
         }
 
         private void LoginSimuField17_Menuclick(object sender, RoutedEventArgs e) {
@@ -1356,10 +1352,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_sender == null || packagefilter_sender.Count < 17) {
+            if (simuInstances == null || simuInstances.Count < 17) {
                 return;
             }
-            item.SimuInstance = packagefilter_sender[16];
+            item.SimuInstance = simuInstances[16];
         }
 
         private void LoginSimuField18_Menuclick(object sender, RoutedEventArgs e) {
@@ -1371,10 +1367,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_sender == null || packagefilter_sender.Count < 18) {
+            if (simuInstances == null || simuInstances.Count < 18) {
                 return;
             }
-            item.SimuInstance = packagefilter_sender[17];
+            item.SimuInstance = simuInstances[17];
         }
 
         private void LoginSimuField19_Menuclick(object sender, RoutedEventArgs e) {
@@ -1386,10 +1382,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_sender == null || packagefilter_sender.Count < 19) {
+            if (simuInstances == null || simuInstances.Count < 19) {
                 return;
             }
-            item.SimuInstance = packagefilter_sender[18];
+            item.SimuInstance = simuInstances[18];
         }
 
         private void LoginSimuField20_Menuclick(object sender, RoutedEventArgs e) {
@@ -1401,10 +1397,10 @@ namespace InterconnectMapper
             if (item == null) {
                 return;
             }
-            if (packagefilter_sender == null || packagefilter_sender.Count < 20) {
+            if (simuInstances == null || simuInstances.Count < 20) {
                 return;
             }
-            item.SimuInstance = packagefilter_sender[19];
+            item.SimuInstance = simuInstances[19];
         }
         #endregion
         #endregion
@@ -1418,17 +1414,15 @@ namespace InterconnectMapper
                 FilterIndex = 1,
                 RestoreDirectory = true
             };
-			bool? xyz = dlg.ShowDialog();
-			if (xyz == true) {
-                Regex re = new Regex(@"unpacked_Order\d+_V\d+_\d+_\d+");     // unpack directory in temp
-                string package_unpacked_name = dlg.FileName;
+			if (dlg.ShowDialog() == true) {
+                string packagefile = dlg.FileName;
                 // An empty string from the extraction means success. Only then are order and
                 // version read from PackageExtractor, directly after that extraction. int.Parse throws
                 // if the order text is not a plain integer.
-                if("" == PackageExtractor.UnpackageAndGuts(package_unpacked_name, PackageExtraction_path, true)) {
+                if("" == PackageExtractor.UnpackageAndGuts(packagefile, PackageExtraction_path, true)) {
                     int order = int.Parse(PackageExtractor.GetOrderNumber());
                     string version = PackageExtractor.GetVersion();
-                    Plant.thePackages.Add(order, version, package_unpacked_name);
+                    Plant.thePackages.Add(order, version, packagefile);
                 }
             }
         }
@@ -1560,7 +1554,7 @@ namespace InterconnectMapper
         /// ended up, and the selection follows it. A drop copies the dragged member's send block
         /// only when the Ids differ, so dropping a member onto itself changes nothing.
         /// </summary>
-        private int CallbackFunctionFromMemberSelectorList(string command, dynamic data1, dynamic data2)
+        private int CallbackFunctionFromSendMemberSelectorList(string command, dynamic data1, dynamic data2)
         {
             switch (command) {
 				case "MemberAction_select":
@@ -1606,7 +1600,7 @@ namespace InterconnectMapper
 
         #region receive members tab
         #region member selection callback function
-        private int CallbackFunctionFromMemberSelectorList1(string command, dynamic data1, dynamic data2)
+        private int CallbackFunctionFromReceiveMemberSelectorList(string command, dynamic data1, dynamic data2)
         {
             switch (command) {
 				case "MemberAction_select":
@@ -1630,8 +1624,7 @@ namespace InterconnectMapper
 							TimeoutLM.theCombo.Items.Clear();
 							TimeoutLM.theCombo.Items.Add("0: ****");
 							if (fitsHandoff) foreach (ManagerValuesInfo aLM in pack.theLMEnum_writeable) {
-								string aLMname = aLM.nameForGUI;
-								TimeoutLM.theCombo.Items.Add(aLMname);
+								TimeoutLM.theCombo.Items.Add(aLM.nameForGUI);
 							}
 						}
 					}
@@ -1646,9 +1639,9 @@ namespace InterconnectMapper
                 {
                     DragdataMemberToMember dd = data1 as DragdataMemberToMember;
                     if(dd != null) {
-                        Member d = dd.dragged_member;
-                        if(d != null) {
-                            int receiveblock_id = d.Id;
+                        Member dragged = dd.dragged_member;
+                        if(dragged != null) {
+                            int receiveblock_id = dragged.Id;
                             string source = dd.source;
                             // Only drags that come from the receive-block selector copy anything.
                             // A block with the same Id already on the target is replaced only
@@ -1792,7 +1785,7 @@ namespace InterconnectMapper
         /// Setting ItemsSource to null before reassigning forces the list to rebuild even when the
         /// same collection is set again. The UDP receiver then listens for this member's Id.
         /// </summary>
-        private int CallbackFunctionFromMemberSelectorList2(string command, dynamic data1, dynamic data2)
+        private int CallbackFunctionFromVisuMemberSelectorList(string command, dynamic data1, dynamic data2)
         {
             switch (command)
             {
