@@ -89,11 +89,11 @@ namespace InterconnectMapper
             {
                 // The selection lives in the sender combo box, not in this model, and its index
                 // maps directly onto Members.
-                int SelectedId = TheMainWindow.Send_Memberselector.SelectedIndex;
+                int selectedIndex = TheMainWindow.Send_Memberselector.SelectedIndex;
 
-                if (SelectedId >= 0 && SelectedId < Members.Count)
+                if (selectedIndex >= 0 && selectedIndex < Members.Count)
                 {
-                    return Members[SelectedId] as Member;
+                    return Members[selectedIndex] as Member;
                 }
                 else
                 {
@@ -110,7 +110,7 @@ namespace InterconnectMapper
                 if (value != null)
                 {
                     bool Found = false;
-                    int currentId = 0;
+                    int currentIndex = 0;
                     foreach (var i in Members)
                     {
                         if ((Member)i == value)
@@ -118,11 +118,11 @@ namespace InterconnectMapper
                             Found = true;
                             break;
                         }
-                        currentId += 1;
+                        currentIndex += 1;
                     }
                     if (Found)
                     {
-                        indexSelected = currentId;
+                        indexSelected = currentIndex;
                     }
                     else { indexSelected = -1; }
                 }
@@ -141,11 +141,11 @@ namespace InterconnectMapper
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                int SelectedId = TheMainWindow.Receive_Memberselector.SelectedIndex;
+                int selectedIndex = TheMainWindow.Receive_Memberselector.SelectedIndex;
 
-                if (SelectedId >= 0 && SelectedId < Members.Count)
+                if (selectedIndex >= 0 && selectedIndex < Members.Count)
                 {
-                    return Members[SelectedId] as Member;
+                    return Members[selectedIndex] as Member;
                 }
                 else
                 {
@@ -161,7 +161,7 @@ namespace InterconnectMapper
                 if (value != null)
                 {
                     bool Found = false;
-                    int currentId = 0;
+                    int currentIndex = 0;
                     foreach (var i in Members)
                     {
                         if ((Member)i == value)
@@ -169,11 +169,11 @@ namespace InterconnectMapper
                             Found = true;
                             break;
                         }
-                        currentId += 1;
+                        currentIndex += 1;
                     }
                     if (Found)
                     {
-                        indexSelected = currentId;
+                        indexSelected = currentIndex;
                     }
                     else { indexSelected = -1; }
                 }
@@ -194,13 +194,13 @@ namespace InterconnectMapper
                 // member. Without one there is no active block.
                 if (activeMember_RECEIVER != null)
                 {
-                    int SelectedRecId = TheMainWindow.Receiveblock_Memberselector.SelectedIndex;
+                    int selectedBlockIndex = TheMainWindow.Receiveblock_Memberselector.SelectedIndex;
 
-                    if (SelectedRecId >= 0 && SelectedRecId < activeMember_RECEIVER.Receiveblocks.Count)
+                    if (selectedBlockIndex >= 0 && selectedBlockIndex < activeMember_RECEIVER.Receiveblocks.Count)
                     {
-                        if (activeMember_RECEIVER.Receiveblocks.Count>SelectedRecId)
+                        if (activeMember_RECEIVER.Receiveblocks.Count>selectedBlockIndex)
                         {
-                            return activeMember_RECEIVER.Receiveblocks[SelectedRecId] as Receive_block;
+                            return activeMember_RECEIVER.Receiveblocks[selectedBlockIndex] as Receive_block;
                         }
                         else
                         {
@@ -230,7 +230,7 @@ namespace InterconnectMapper
                     else
                     {
                         bool Found = false;
-                        int currentId = 0;
+                        int currentIndex = 0;
                         foreach (var i in activeMember_RECEIVER.Receiveblocks)
                         {
                             if ((Receive_block)i == value)
@@ -238,11 +238,11 @@ namespace InterconnectMapper
                                 Found = true;
                                 break;
                             }
-                            currentId += 1;
+                            currentIndex += 1;
                         }
                         if (Found)
                         {
-                            indexSelected = currentId;
+                            indexSelected = currentIndex;
                         }
                         else { indexSelected = -1; }
                     }
@@ -263,12 +263,12 @@ namespace InterconnectMapper
                 // Stops at the first repeated Id. Example: Ids 1, 2, 1 give true when the third
                 // member is reached.
                 bool Found = false;
-                var doubleId = new List<int>();
+                var seenIds = new List<int>();
                 foreach (var elem in _members)
                 {
                     Member me = elem as Member;
-                    if (doubleId.Contains(me.Id)) { Found = true; break; }
-                    doubleId.Add(me.Id);
+                    if (seenIds.Contains(me.Id)) { Found = true; break; }
+                    seenIds.Add(me.Id);
                 }
                 return Found;
             }
@@ -277,7 +277,7 @@ namespace InterconnectMapper
         bool Has_DoubleADDR()
         {
             bool Found = false;
-            var doubleADDR = new List<string>();
+            var seenAddresses = new List<string>();
             foreach (var elem in _members)
             {
                 Member me = elem as Member;
@@ -285,8 +285,8 @@ namespace InterconnectMapper
                 {
                     if (me.IP_address != "")
                     {
-                        if (doubleADDR.Contains(me.IP_address)) { Found = true; break; }
-                        doubleADDR.Add(me.IP_address);
+                        if (seenAddresses.Contains(me.IP_address)) { Found = true; break; }
+                        seenAddresses.Add(me.IP_address);
                     }
                 }
             }
@@ -425,13 +425,13 @@ namespace InterconnectMapper
             {
                 // Uses the visualisation selector, not the send or receive selector. The received
                 // data is looked up by the member's Id, not by its position in Members.
-                int selId = TheMainWindow.Visu_Memberselector.SelectedIndex;
+                int selectedIndex = TheMainWindow.Visu_Memberselector.SelectedIndex;
 
                 // A null ItemsSource is treated as nothing being shown and gives 0 without a
                 // lookup.
-                if (selId >= 0 && TheMainWindow.Visu_Datalist.ItemsSource != null)
+                if (selectedIndex >= 0 && TheMainWindow.Visu_Datalist.ItemsSource != null)
                 {
-                    Member ActiveMember = Members[selId] as Member;
+                    Member ActiveMember = Members[selectedIndex] as Member;
                     {
                         return TheUDPReceiver.AllReceivedData[ActiveMember.Id].ReceiveCounter;
                     }
@@ -445,11 +445,11 @@ namespace InterconnectMapper
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                int selId = TheMainWindow.Visu_Memberselector.SelectedIndex;
+                int selectedIndex = TheMainWindow.Visu_Memberselector.SelectedIndex;
 
-                if (selId >= 0 && TheMainWindow.Visu_Datalist.ItemsSource != null)
+                if (selectedIndex >= 0 && TheMainWindow.Visu_Datalist.ItemsSource != null)
                 {
-                    Member ActiveMember = Members[selId] as Member;
+                    Member ActiveMember = Members[selectedIndex] as Member;
                     {
                         return TheUDPReceiver.AllReceivedData[ActiveMember.Id].DataWasReceived;
                     }
@@ -474,9 +474,9 @@ namespace InterconnectMapper
         /// </summary>
         IEnumerable<Tuple<bool, bool>> VisuMemberBlocks()
         {
-            int selId = TheMainWindow.Visu_Memberselector.SelectedIndex;
-            if (selId < 0 || TheMainWindow.Visu_Datalist.ItemsSource == null) yield break;
-            Member visuMember = Members[selId] as Member;
+            int selectedIndex = TheMainWindow.Visu_Memberselector.SelectedIndex;
+            if (selectedIndex < 0 || TheMainWindow.Visu_Datalist.ItemsSource == null) yield break;
+            Member visuMember = Members[selectedIndex] as Member;
             foreach (Member member in Members)
             {
                 foreach (Receive_block block in member.Receiveblocks)
@@ -652,8 +652,8 @@ namespace InterconnectMapper
 
                         // The member is added only if it is not yet in Members. The lookup runs
                         // again because Member may already be an existing entry.
-                        Helpers.GetElementWithCertainId(Members, Id, out int temp);
-                        if (temp == -1) { Members.Add(Member); }
+                        Helpers.GetElementWithCertainId(Members, Id, out int foundIndex);
+                        if (foundIndex == -1) { Members.Add(Member); }
 
 
                         continue;
@@ -686,8 +686,8 @@ namespace InterconnectMapper
                             Member.Add_Receiveblock(ReceiveBlock, -1);
                         }
 
-                        Helpers.GetElementWithCertainId(Members, Id, out int temp);
-                        if (temp == -1) { Members.Add(Member); }
+                        Helpers.GetElementWithCertainId(Members, Id, out int foundIndex);
+                        if (foundIndex == -1) { Members.Add(Member); }
 
                         continue;
                     }
@@ -699,26 +699,26 @@ namespace InterconnectMapper
                     if (rg_SimuName.IsMatch(i))
                     {
                         var Id = int.Parse(rg_SimuName.Replace(i, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(524)));
-                        string tempFilename = rg_SimuName.Replace(i, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(532));
+                        string simuName = rg_SimuName.Replace(i, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(532));
 
                         foreach (var member in Members)
                         {
                             if ((member as Member).Id == Id)
                             {
-                                (member as Member).SimuName = tempFilename;
+                                (member as Member).SimuName = simuName;
                             }
                         }
                     }
                     if (rg_SimuInstance.IsMatch(i))
                     {
-                        int tempId = int.Parse(rg_SimuInstance.Replace(i, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(524)));
-                        string tempInstance = rg_SimuInstance.Replace(i, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(532));
+                        var Id = int.Parse(rg_SimuInstance.Replace(i, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(524)));
+                        string simuInstance = rg_SimuInstance.Replace(i, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(532));
 
                         foreach (var member in Members)
                         {
-                            if ((member as Member).Id == tempId)
+                            if ((member as Member).Id == Id)
                             {
-                                (member as Member).SimuInstance = tempInstance;
+                                (member as Member).SimuInstance = simuInstance;
                             }
                         }
 
@@ -727,13 +727,13 @@ namespace InterconnectMapper
                     if (rg_UploadType.IsMatch(i))
                     {
                         var Id = int.Parse(rg_UploadType.Replace(i, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(524)));
-                        string tempUploadtype = rg_UploadType.Replace(i, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(532));
+                        string uploadType = rg_UploadType.Replace(i, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(532));
 
                         foreach (var member in Members)
                         {
                             if ((member as Member).Id == Id)
                             {
-                                (member as Member).UploadType = tempUploadtype;
+                                (member as Member).UploadType = uploadType;
                             }
                         }
 
@@ -775,8 +775,8 @@ namespace InterconnectMapper
                         {
                             if ((member as Member).Id == Id)
                             {
-                                Member m_temp = (member as Member);
-                                m_temp.Password_encrypted = Password_encrypted;
+                                Member target = member as Member;
+                                target.Password_encrypted = Password_encrypted;
                                 
                                 // Passwords are decrypted only when a login password is already
                                 // set at load time. Otherwise only the encrypted form is kept.
@@ -784,7 +784,7 @@ namespace InterconnectMapper
                                 string cipher = Password_encrypted;
                                 if (key != ""	&&	key	!=	null	&&	cipher	!=	""	&&	cipher != null)
                                 {
-                                    m_temp.Password = Crypto.Decrypt(cipher, key);
+                                    target.Password = Crypto.Decrypt(cipher, key);
                                 }
                             }
                         }
@@ -904,8 +904,8 @@ namespace InterconnectMapper
             foreach (var member in Members)
             {
                 Member m = member as Member;
-                File.WriteAllLines((Path.Combine(MainWindow.User_path_save, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9694) + (m as Member).Id + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9714))), (m as Member).MakeSendmapFile(false));
-                File.WriteAllLines((Path.Combine(MainWindow.User_path_save, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9728) + (m as Member).Id + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9754))), (m as Member).MakeReceivemapFile(false));
+                File.WriteAllLines((Path.Combine(MainWindow.User_path_save, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9694) + m.Id + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9714))), m.MakeSendmapFile(false));
+                File.WriteAllLines((Path.Combine(MainWindow.User_path_save, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9728) + m.Id + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9754))), m.MakeReceivemapFile(false));
             }
             foreach (var i in thePackages.AllPackages_List)
             {
@@ -980,16 +980,16 @@ namespace InterconnectMapper
             // Returns the first marked member and its index, or -1 and null when none is marked.
             outputSelId = -1;
             SelectedMember = null;
-            int currentId = -1;
+            int currentIndex = -1;
             foreach (Member i in Members)
             {
-                currentId += 1;
+                currentIndex += 1;
 
                 if (i.Marked)
                 {
                     {
                         SelectedMember = i;
-                        outputSelId = currentId;
+                        outputSelId = currentIndex;
                         break;
                     }
                 }
@@ -1030,15 +1030,15 @@ namespace InterconnectMapper
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveReceiveblock(int ReceiveId, Member Receiver)
         {
-            int tempCounter = 0;
-            int Id = -1;
-            // Id stays -1 when no block matches, and that -1 is passed on.
+            int currentIndex = 0;
+            int blockIndex = -1;
+            // blockIndex stays -1 when no block matches, and that -1 is passed on.
             foreach (Receive_block rcv in Receiver.Receiveblocks)
             {
-                if (rcv.Id == ReceiveId) { Id = tempCounter; break; }
-                tempCounter++;
+                if (rcv.Id == ReceiveId) { blockIndex = currentIndex; break; }
+                currentIndex++;
             }
-            Receiver.Remove_Receiveblock(Id);
+            Receiver.Remove_Receiveblock(blockIndex);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CopyReceiveblock(int IdToCopyTo, Receive_block BlocktoCopy)
@@ -1149,13 +1149,13 @@ namespace InterconnectMapper
         public int GetMarkedPosition()
         {
             int ReturnValue = -1;
-            int tempCounter = 0;
+            int currentIndex = 0;
             foreach (Member Memb in Members)
             {
                 // This is the same first-marked rule as GetMarkedMember, so both return the same
                 // index.
-                if (Memb.Marked) { ReturnValue = tempCounter; break; }
-                tempCounter += 1;
+                if (Memb.Marked) { ReturnValue = currentIndex; break; }
+                currentIndex += 1;
             }
             return ReturnValue;
         }
@@ -1196,74 +1196,74 @@ namespace InterconnectMapper
 
             int counter = 0;
             // A copy is walked, so the list may change while an upload waits.
-            foreach (Member i in this.Members.ToList())
+            foreach (Member member in this.Members.ToList())
             {
                 // The position-based prefix keeps each member's temp files apart within one run.
                 counter += 1;
 
                 // setup send- and receive-registers in temp-files
 
-                string Search_send = Path.Combine(
+                string Sendmap_temp = Path.Combine(
                     temp_path,
                     counter.ToString()
                     + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5210)
                     );
-                string Search_rcv = Path.Combine(
+                string Receivemap_temp = Path.Combine(
                     temp_path, 
                     counter.ToString() 
                     + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5190)
                     );
-                System.IO.File.WriteAllLines(Search_send, ((Member)i).MakeSendmapFile(true));
-                System.IO.File.WriteAllLines(Search_rcv, ((Member)i).MakeReceivemapFile(true));
+                System.IO.File.WriteAllLines(Sendmap_temp, member.MakeSendmapFile(true));
+                System.IO.File.WriteAllLines(Receivemap_temp, member.MakeReceivemapFile(true));
 
                 // transfer
 
-                string Role = Helpers.PathInfo(((Member)i).IP_address);
+                string Role = Helpers.PathInfo(member.IP_address);
 
-                if (((Member)i).Is_ftp)
+                if (member.Is_ftp)
                 {
                     // The upload proceeds only if the address is recognised as the kind this
                     // upload type needs. Otherwise both upload flags are reset.
                     if (Role == MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(4770))
                     {
-                        await ((Member)i).Upload(true, ((Member)i).IP_address, ((Member)i).Port, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(19980), MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5210), Search_send, ((Member)i).Login, ((Member)i).Password);
-                        await ((Member)i).Upload(false, ((Member)i).IP_address, ((Member)i).Port, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(19980), MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5190), Search_rcv, ((Member)i).Login, ((Member)i).Password);
+                        await member.Upload(true, member.IP_address, member.Port, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(19980), MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5210), Sendmap_temp, member.Login, member.Password);
+                        await member.Upload(false, member.IP_address, member.Port, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(19980), MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5190), Receivemap_temp, member.Login, member.Password);
                     }
                     else
                     {
-                        ((Member)i).SendUploaded = false;
-                        ((Member)i).ReceiveUploaded = false;
+                        member.SendUploaded = false;
+                        member.ReceiveUploaded = false;
                     }
                 }
-                else if (((Member)i).Is_file)
+                else if (member.Is_file)
                 {
                     if (Role == MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(4778))
                     {
                         try
                         {
-                            string file_dest = Path.Combine(((Member)i).IP_address, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5210));
-                            System.IO.File.Copy(Search_send, file_dest, true);
-                            ((Member)i).SendUploaded = true;
+                            string file_dest = Path.Combine(member.IP_address, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5210));
+                            System.IO.File.Copy(Sendmap_temp, file_dest, true);
+                            member.SendUploaded = true;
 
                             // The send flag is already set when the receive copy runs. If that
                             // copy throws, the catch resets both flags.
-                            file_dest = Path.Combine(((Member)i).IP_address, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5190));
-                            System.IO.File.Copy(Search_rcv, file_dest, true);
-                            ((Member)i).ReceiveUploaded = true;
+                            file_dest = Path.Combine(member.IP_address, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5190));
+                            System.IO.File.Copy(Receivemap_temp, file_dest, true);
+                            member.ReceiveUploaded = true;
                         }
                         catch (Exception)
                         {
-                            ((Member)i).SendUploaded = false;
-                            ((Member)i).ReceiveUploaded = false;
+                            member.SendUploaded = false;
+                            member.ReceiveUploaded = false;
                         }
                     }
                     else
                     {
-                        ((Member)i).SendUploaded = false;
-                        ((Member)i).ReceiveUploaded = false;
+                        member.SendUploaded = false;
+                        member.ReceiveUploaded = false;
                     }
                 }
-                else if (((Member)i).Is_simu)
+                else if (member.Is_simu)
                 {
                     if (Role == MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(4770))
                     {
@@ -1272,27 +1272,23 @@ namespace InterconnectMapper
                         string Simu_file_send = Path.Combine(temp_path, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5210));
                         string Simu_file_receive = Path.Combine(temp_path, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5190));
 
-                        System.IO.File.Copy(Search_send, Simu_file_send, true);
-                        System.IO.File.Copy(Search_rcv, Simu_file_receive, true);
+                        System.IO.File.Copy(Sendmap_temp, Simu_file_send, true);
+                        System.IO.File.Copy(Receivemap_temp, Simu_file_receive, true);
 
-                        await ((Member)i).Upload_Web(true, ((Member)i).IP_address, Simu_file_send);
-                        await ((Member)i).Upload_Web(false, ((Member)i).IP_address, Simu_file_receive);
-
-                        Simu_file_receive = null;
+                        await member.Upload_Web(true, member.IP_address, Simu_file_send);
+                        await member.Upload_Web(false, member.IP_address, Simu_file_receive);
                     }
                     else
                     {
-                        ((Member)i).SendUploaded = false;
-                        ((Member)i).ReceiveUploaded = false;
+                        member.SendUploaded = false;
+                        member.ReceiveUploaded = false;
                     }
                 }
                 else
                 {
-                    ((Member)i).SendUploaded = false;
-                    ((Member)i).ReceiveUploaded = false;
+                    member.SendUploaded = false;
+                    member.ReceiveUploaded = false;
                 }
-
-                Search_rcv = null;
             }
         }
 
@@ -1308,27 +1304,27 @@ namespace InterconnectMapper
             }
 
             int counter = 0;
-            foreach (Member i in this.Members)
+            foreach (Member member in this.Members)
             {
                 counter += 1;
-                string Search_send = Path.Combine(temppath, (counter.ToString()) + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5210));
-                string Search_rcv = Path.Combine(temppath, (counter.ToString()) + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5190));
+                string Sendmap_temp = Path.Combine(temppath, (counter.ToString()) + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5210));
+                string Receivemap_temp = Path.Combine(temppath, (counter.ToString()) + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5190));
 
-                System.IO.File.WriteAllLines(Search_send, ((Member)i).MakeSendmapFile(true));
-                System.IO.File.WriteAllLines(Search_rcv, ((Member)i).MakeReceivemapFile(true));
+                System.IO.File.WriteAllLines(Sendmap_temp, member.MakeSendmapFile(true));
+                System.IO.File.WriteAllLines(Receivemap_temp, member.MakeReceivemapFile(true));
 
                 // make SCP file
-                string temp_folder = Path.Combine(targetpath, MAP_subfolder + ((Member)i).Name + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9924) + ((Member)i).Handoff + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9924) + ((Member)i).Id);
+                string member_folder = Path.Combine(targetpath, MAP_subfolder + member.Name + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9924) + member.Handoff + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9924) + member.Id);
                 // MAP_subfolder is joined to the member name by string concatenation, so it must
                 // end with its own separator to act as a folder.
-                Directory.CreateDirectory(temp_folder);
+                Directory.CreateDirectory(member_folder);
 
                 // A file with the same name left in the member folder by an earlier run is
                 // overwritten.
-                File.Copy(Search_send, Path.Combine(temp_folder, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5210)), true);
-                File.Copy(Search_rcv, Path.Combine(temp_folder, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5190)), true);
+                File.Copy(Sendmap_temp, Path.Combine(member_folder, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5210)), true);
+                File.Copy(Receivemap_temp, Path.Combine(member_folder, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5190)), true);
 
-                SCPmaker.make(Search_send, Search_rcv, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5210), MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5190), ((Member)i).Name, Path.Combine(targetpath, ((Member)i).Name + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9924) + ((Member)i).Handoff + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9924) + ((Member)i).Id + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9930)), DEBUGging, applicationpath, temppath);
+                SCPmaker.make(Sendmap_temp, Receivemap_temp, MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5210), MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(5190), member.Name, Path.Combine(targetpath, member.Name + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9924) + member.Handoff + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9924) + member.Id + MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(9930)), DEBUGging, applicationpath, temppath);
             }
         }
 
@@ -1346,16 +1342,16 @@ namespace InterconnectMapper
             // original Id after another member has been given that Id. Example: members with Ids 3
             // and 1 become 1 and 2. Blocks of 3 become 1 and blocks of 1 become 2, instead of all
             // ending up as 2.
-            var dict_OriginalId = GetReceiveblocksPerId();
+            var receiveblocksPerOriginalId = GetReceiveblocksPerId();
             for (int i = 0; i < Members.Count; i++)
             {
                 var elem = Members[i] as Member;
-                var oldOne = elem.Id;
+                var oldId = elem.Id;
                 // New Ids follow list order starting at 1. Blocks whose Id matches no member keep
                 // their old Id.
-                var newOne = i + 1;
-                ChangeReceiveblocksId(oldOne, newOne, dict_OriginalId);
-                elem.Id = newOne;
+                var newId = i + 1;
+                ChangeReceiveblocksId(oldId, newId, receiveblocksPerOriginalId);
+                elem.Id = newId;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1363,17 +1359,17 @@ namespace InterconnectMapper
         {
             // Groups the blocks of all members by Id. The lists hold the blocks themselves, so
             // renaming through them changes the model.
-            var dict_OriginalId = new Dictionary<int, List<Receive_block>>() { };
+            var receiveblocksPerOriginalId = new Dictionary<int, List<Receive_block>>() { };
             foreach (Member member in Members)
             {
-                foreach (var rcvBlock in (member as Member).Receiveblocks)
+                foreach (var item in member.Receiveblocks)
                 {
-                    var castedOne = rcvBlock as Receive_block;
-                    if (!dict_OriginalId.ContainsKey(castedOne.Id)) { dict_OriginalId[castedOne.Id] = new List<Receive_block>(); }
-                    dict_OriginalId[castedOne.Id].Add(castedOne);
+                    var rcvBlock = item as Receive_block;
+                    if (!receiveblocksPerOriginalId.ContainsKey(rcvBlock.Id)) { receiveblocksPerOriginalId[rcvBlock.Id] = new List<Receive_block>(); }
+                    receiveblocksPerOriginalId[rcvBlock.Id].Add(rcvBlock);
                 }
             }
-            return dict_OriginalId;
+            return receiveblocksPerOriginalId;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ChangeReceiveblocksId(int old_Id, int new_Id, Dictionary<int, List<Receive_block>> ReceiveblocksPerOriginalId)
