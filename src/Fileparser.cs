@@ -60,7 +60,7 @@ namespace InterconnectMapper
             receiveblocks = new List<Receive_block>();
 
 
-            int countme = -1;
+            int blockIndex = -1;
 
             bool have_not_seen_header = true;
 
@@ -79,8 +79,6 @@ namespace InterconnectMapper
                             // it is header-data. Mark it as seen to prevent 
                             // it from being parsed again
                             have_not_seen_header = false;
-
-                            var n = header.Receivers;
                         }
                     }
                     else
@@ -96,25 +94,25 @@ namespace InterconnectMapper
                         if (splittedWords[0] == "Id")
                         {
                             //that is the start of a new data-Set
-                            countme = countme + 1;
+                            blockIndex = blockIndex + 1;
 
-                            Receive_block mb = new Receive_block();
+                            Receive_block block = new Receive_block();
                             // Throws if "Id" has no number after it or the number is not an
                             // integer.
-                            mb._Id = Int32.Parse(splittedWords[1]);
+                            block._Id = Int32.Parse(splittedWords[1]);
 
-                            receiveblocks.Add(mb);
+                            receiveblocks.Add(block);
                         }
                         else if (splittedWords[0] == "Timeout")
                         {
                             // Parsed with invariant culture so a dot is always the decimal
                             // separator, whatever the machine's locale.
-                            receiveblocks[countme].Timeout = double.Parse(splittedWords[1], System.Globalization.CultureInfo.InvariantCulture);
+                            receiveblocks[blockIndex].Timeout = double.Parse(splittedWords[1], System.Globalization.CultureInfo.InvariantCulture);
                         }
                         else if (splittedWords[0] == "Timeoutflag")
                         {// the rest of the line, an LM timeout flag or the "0: ****" of none
                             string flag = newline.Trim().Substring("Timeoutflag".Length).Trim();
-                            receiveblocks[countme].Timeoutflag = new dataElement(flag, dataElement.is_valid("timeout", flag) ? "timeout" : "new_misc");
+                            receiveblocks[blockIndex].Timeoutflag = new dataElement(flag, dataElement.is_valid("timeout", flag) ? "timeout" : "new_misc");
                         }
                         else if (splittedWords[0] == "W")
                         {
@@ -128,7 +126,7 @@ namespace InterconnectMapper
                             data_RECEIVER.parse(newline, out ret_rec, out valid);
                             if (valid)
                             {
-                                receiveblocks[countme].Receivers.Add(ret_rec);
+                                receiveblocks[blockIndex].Receivers.Add(ret_rec);
                             }
                         }
                     }
@@ -144,12 +142,12 @@ namespace InterconnectMapper
         /// </summary>
         private static int calcChecksum(string a)
         {
-            int erg = 0;
+            int sum = 0;
             foreach(byte c in Encoding.UTF8.GetBytes(a))
             {
-                erg = erg + c;
+                sum = sum + c;
             }
-            return erg;
+            return sum;
         }
         /// <summary>
         /// The checksum grows only for lines that go through here, so every output line must be

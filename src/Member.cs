@@ -60,10 +60,9 @@ namespace InterconnectMapper
                 {
                     num = value;
                 }
-                int UI_S_block_Id = num;
-                if (UI_S_block_Id != this._Id)
+                if (num != this._Id)
                 {
-                    this._Id = UI_S_block_Id;
+                    this._Id = num;
                     this.InvokePropertyChanged("Id");
                     this.Plant.InvokePropertyChanged("AllMembers");
                 }
@@ -259,13 +258,13 @@ namespace InterconnectMapper
                 }
                 else
                 {
-                    String therPassword = Plant.Loginpassword;
+                    String loginPassword = Plant.Loginpassword;
                     String encrpassword = Password_encrypted;
 
 
                     // With no login password or no stored ciphertext, an empty string comes back
                     // instead of a decrypt attempt.
-                    if (therPassword == "" || therPassword == null || encrpassword == "" || encrpassword == null)
+                    if (loginPassword == "" || loginPassword == null || encrpassword == "" || encrpassword == null)
                     {
                         return "";
                     }
@@ -273,7 +272,7 @@ namespace InterconnectMapper
                     {
                         // The stored ciphertext is keyed by the plant login password. It decrypts
                         // only with the same password it was encrypted under.
-                        return Crypto.Decrypt(Password_encrypted, therPassword);
+                        return Crypto.Decrypt(Password_encrypted, loginPassword);
                     }
                 }
             }
@@ -356,9 +355,9 @@ namespace InterconnectMapper
                 // Receive_block entries are counted by their receivers. A member whose blocks are
                 // all empty does not count as receiving. A non-Receive_block item in the
                 // collection throws on the cast.
-                foreach (dynamic onrcvblock in Receiveblocks)
+                foreach (dynamic item in Receiveblocks)
                 {
-                    Receive_block rcvblock = (Receive_block)onrcvblock;
+                    Receive_block rcvblock = (Receive_block)item;
                     cnt = cnt + rcvblock.Receivers.Count;
                 }
                 return cnt > 0;
@@ -656,19 +655,19 @@ namespace InterconnectMapper
             // SimuInstance must hold at least two non-empty parts split on ':'. The first must be
             // an integer and is passed to PostFile_Web. For example "3:abc" gives 3. "3::" or
             // "::5" leave one part, so nothing is posted and neither upload flag changes.
-            String[] onspl = SimuInstance.Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
+            String[] parts = SimuInstance.Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
 
 
 
-            if (Enumerable.Count(onspl) >= 2)
+            if (Enumerable.Count(parts) >= 2)
             {
 
-                int num;
+                int instance;
                 try
                 {
                     // A non-integer first part also ends the upload silently, leaving the flags as
                     // they were.
-                    num = Int32.Parse(onspl[0]);
+                    instance = Int32.Parse(parts[0]);
                 } catch(Exception)
                 {
                     return;
@@ -685,7 +684,7 @@ namespace InterconnectMapper
                     
                     
                     
-                    return Uploader.PostFile_Web("http://" + IPaddress + "/", SourceFilename, (isSend ? "s" : "r"), SimuName, num); 
+                    return Uploader.PostFile_Web("http://" + IPaddress + "/", SourceFilename, (isSend ? "s" : "r"), SimuName, instance); 
                 
                 } );
 
@@ -718,7 +717,7 @@ namespace InterconnectMapper
 
             List<String> retval = new List<String>();
 
-            int crc32 = 0;
+            int checksum = 0;
 
 
 
@@ -740,24 +739,24 @@ namespace InterconnectMapper
 
             foreach (String line in header.write())
             {
-                Fileparser.writeline_withChecksum(retval, ref crc32, line);
+                Fileparser.writeline_withChecksum(retval, ref checksum, line);
             }
 
-            Fileparser.writeline_withChecksum(retval, ref crc32, "");
+            Fileparser.writeline_withChecksum(retval, ref checksum, "");
 
 
 
             //senders
 
-            Fileparser.writeline_withChecksum(retval, ref crc32, "* sender data ********************************************************* {");
+            Fileparser.writeline_withChecksum(retval, ref checksum, "* sender data ********************************************************* {");
 
-            foreach (dynamic onsend in Senders)
+            foreach (dynamic item in Senders)
             {
-                data_SENDER tmpsend = (data_SENDER)onsend;
-                Fileparser.writeline_withChecksum(retval, ref crc32, tmpsend.Write());
+                data_SENDER sender = (data_SENDER)item;
+                Fileparser.writeline_withChecksum(retval, ref checksum, sender.Write());
             }
 
-            Fileparser.writeline_withChecksum(retval, ref crc32, "");
+            Fileparser.writeline_withChecksum(retval, ref checksum, "");
 
 
 
@@ -766,14 +765,14 @@ namespace InterconnectMapper
             // running sum, so the file keeps the same shape either way.
             if (WithChecksum == false)
             {
-                crc32 = 11223399;
+                checksum = 11223399;
             }
 
             // The checksum line is added straight to the list, not through writeline_withChecksum,
             // so it is not folded into its own sum. Every line above it is, in this order: header
             // lines, blank, section marker, one line per sender, blank. Reordering or adding lines
             // changes the sum.
-            retval.Add("//checksum," + crc32);
+            retval.Add("//checksum," + checksum);
 
 
 
@@ -787,7 +786,7 @@ namespace InterconnectMapper
         {
             List<String> retval = new List<String>();
 
-            int crc32 = 0;
+            int checksum = 0;
 
 
 
@@ -809,28 +808,28 @@ namespace InterconnectMapper
 
             foreach (String line in header.write())
             {
-                Fileparser.writeline_withChecksum(retval, ref crc32, line);
+                Fileparser.writeline_withChecksum(retval, ref checksum, line);
             }
 
-            Fileparser.writeline_withChecksum(retval, ref crc32, "");
+            Fileparser.writeline_withChecksum(retval, ref checksum, "");
 
 
 
             //receive blocks
 
-            Fileparser.writeline_withChecksum(retval, ref crc32, "* receiver blocks data ********************************************************* {");
+            Fileparser.writeline_withChecksum(retval, ref checksum, "* receiver blocks data ********************************************************* {");
 
             // Every line of each block goes into the sum, and each block is followed by a blank
             // line that is summed as well.
-            foreach (dynamic on_rcvblock in Receiveblocks)
+            foreach (dynamic item in Receiveblocks)
             {
-                Receive_block tmprcvblock = (Receive_block)on_rcvblock;
-                foreach (String line in tmprcvblock.Write())
+                Receive_block block = (Receive_block)item;
+                foreach (String line in block.Write())
                 {
-                    Fileparser.writeline_withChecksum(retval, ref crc32, line);
+                    Fileparser.writeline_withChecksum(retval, ref checksum, line);
                 }
 
-                Fileparser.writeline_withChecksum(retval, ref crc32, "");
+                Fileparser.writeline_withChecksum(retval, ref checksum, "");
             }
 
 
@@ -840,10 +839,10 @@ namespace InterconnectMapper
 
             if (WithChecksum == false)
             {
-                crc32 = 11223399;
+                checksum = 11223399;
             }
 
-            retval.Add("//checksum," + crc32);
+            retval.Add("//checksum," + checksum);
 
 
 
