@@ -15,7 +15,7 @@ namespace InterconnectMapper
         {
             byte[] saltBytes = Generate256BitsOfRandomEntropy();
             byte[] ivBytes = Generate256BitsOfRandomEntropy();
-            var requestBytes = Encoding.UTF8.GetBytes(plainText);
+            var plainTextBytes = Encoding.UTF8.GetBytes(plainText);
 
             using (var password = new Rfc2898DeriveBytes(passPhrase, saltBytes, 1000))
             {
@@ -31,7 +31,7 @@ namespace InterconnectMapper
                         {
                             using (var cryptoStream = new CryptoStream(memoryStream, encryptor, CryptoStreamMode.Write))
                             {
-                                cryptoStream.Write(requestBytes, 0, requestBytes.Length);
+                                cryptoStream.Write(plainTextBytes, 0, plainTextBytes.Length);
                                 cryptoStream.FlushFinalBlock();
                                 var cipherTextBytes = saltBytes.Concat(ivBytes);
                                 cipherTextBytes = cipherTextBytes.ToArray().Concat(memoryStream.ToArray());

@@ -88,18 +88,18 @@ namespace InterconnectMapper
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
 
-        public List<IndexAndText> find_per_Descript_00_start(string stringstart)
+        public List<IndexAndText> find_per_Descript_start(string stringstart)
         {
             List<IndexAndText> listAll = new List<IndexAndText>();
             string stringstart_lower = stringstart.ToLower();
             if(stringstart.Length>1)
             {
-                foreach (KeyValuePair<string, string[]> rxIem in dict)
+                foreach (KeyValuePair<string, string[]> entry in dict)
                 {
-                    bool test = rxIem.Value[1].ToLower().StartsWith(stringstart_lower);
+                    bool test = entry.Value[1].ToLower().StartsWith(stringstart_lower);
                     if (test == true)
                     {
-                        IndexAndText ind = new IndexAndText { index = rxIem.Key, text = rxIem.Value };
+                        IndexAndText ind = new IndexAndText { index = entry.Key, text = entry.Value };
                         listAll.Add(ind);
                         
                     }

@@ -92,17 +92,17 @@ namespace InterconnectMapper
                             // The key passed to ManagerValuesInfo is the first five characters of
                             // each text, so every text must be at least five characters long.
                             this.theAMEnum = new List<ManagerValuesInfo>();
-                            foreach (string E in this.AMtexts)
-                                this.theAMEnum.Add(new ManagerValuesInfo(E, E.Substring(0, 5)));
+                            foreach (string text in this.AMtexts)
+                                this.theAMEnum.Add(new ManagerValuesInfo(text, text.Substring(0, 5)));
                             this.theLMEnum = new List<ManagerValuesInfo>();
-                            foreach (string E in this.LMtexts)
-                                this.theLMEnum.Add(new ManagerValuesInfo(E, E.Substring(0, 5)));
+                            foreach (string text in this.LMtexts)
+                                this.theLMEnum.Add(new ManagerValuesInfo(text, text.Substring(0, 5)));
                             this.theAMEnum_writeable = new List<ManagerValuesInfo>();
-                            foreach (string E in this.AMtexts_writeable)
-                                this.theAMEnum_writeable.Add(new ManagerValuesInfo(E, E.Substring(0, 5)));
+                            foreach (string text in this.AMtexts_writeable)
+                                this.theAMEnum_writeable.Add(new ManagerValuesInfo(text, text.Substring(0, 5)));
                             this.theLMEnum_writeable = new List<ManagerValuesInfo>();
-                            foreach (string E in this.LMtexts_writeable)
-                                this.theLMEnum_writeable.Add(new ManagerValuesInfo(E, E.Substring(0, 5)));
+                            foreach (string text in this.LMtexts_writeable)
+                                this.theLMEnum_writeable.Add(new ManagerValuesInfo(text, text.Substring(0, 5)));
                             // Set only when unpacking and range reading both succeeded; otherwise
                             // it stays false.
                             this.isValid = true;
@@ -116,16 +116,16 @@ namespace InterconnectMapper
             /// returns for it, in file order. File errors are not caught here.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)] 
-        private List<string> read_Texts (string filename, Database plant)
+        private List<string> read_Texts (string filename, Database database)
         {
             List<string> ret = new List<string>();
             using (System.IO.StreamReader file = new System.IO.StreamReader(System.IO.File.OpenRead(filename)))
                 while (!file.EndOfStream)
                 {
-                    string init = file.ReadLine().Trim();
-                    if (init != "")
+                    string line = file.ReadLine().Trim();
+                    if (line != "")
                     {
-                        string[] strs = plant.findDescript(init);
+                        string[] strs = database.findDescript(line);
                         ret.Add(strs[0]);
                     }
                 }
@@ -151,8 +151,8 @@ namespace InterconnectMapper
                 using (System.IO.StreamReader file = new System.IO.StreamReader(System.IO.File.OpenRead(filename)))
                     while (!file.EndOfStream)
                     {
-                        string init = file.ReadLine().Trim();
-                        if (init.StartsWith("Package input file"))
+                        string line = file.ReadLine().Trim();
+                        if (line.StartsWith("Package input file"))
                         {
                             Regex rHO = new Regex(@"^AMS(\d\d\d)-(\d\d\d)");
                             Regex rlm_w = new Regex(@"^LM outputs from (\d+) to \d+");
@@ -163,7 +163,7 @@ namespace InterconnectMapper
                             lm_cnt = new List<int>();
                             am_w = new List<int>();
                             am_cnt = new List<int>();
-                            foreach (string s in init.Split(new char[]{','}, StringSplitOptions.RemoveEmptyEntries))
+                            foreach (string s in line.Split(new char[]{','}, StringSplitOptions.RemoveEmptyEntries))
                             {
                                 string item = s.Trim();
                                 // Each branch parses the number its pattern captures: the digits of

@@ -42,19 +42,19 @@ namespace InterconnectMapper
             get { return _Id; }
             set
             {
-                int value1;
+                int clamped;
                 // The ID is clamped to 1..127 before anything else runs, so 0 becomes 1 and 200
                 // becomes 127.
-                if (value < 1) value1 = 1;
-                else if (value > 127) value1 = 127;
-                else value1 = value;
+                if (value < 1) clamped = 1;
+                else if (value > 127) clamped = 127;
+                else clamped = value;
 
                 // The clamped value is stored only when the global action returns 0. Otherwise _Id
                 // keeps its old value, and the notification below still fires so bound controls
                 // re-read it.
-                if (TheMainWindow.Action_Global((string)MainWindow.res.GetString("W9942"), value1, 0) == 0)
+                if (TheMainWindow.Action_Global((string)MainWindow.res.GetString("W9942"), clamped, 0) == 0)
                 {
-                    _Id = value1;
+                    _Id = clamped;
                     TheMainWindow.Action_Global((string)MainWindow.res.GetString("W9984"), null, 0);
 
                     Plant.activeReceiveblock_RECEIVER = this;
@@ -128,9 +128,9 @@ namespace InterconnectMapper
             {
                 // Every entry must be a data_RECEIVER, or the cast throws. Each receiver is
                 // copied, not shared with the source block.
-                data_RECEIVER t = new data_RECEIVER((data_RECEIVER)o);
+                data_RECEIVER copy = new data_RECEIVER((data_RECEIVER)o);
 
-                Receivers.Add(t);
+                Receivers.Add(copy);
 
             }
         }

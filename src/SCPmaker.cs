@@ -31,14 +31,14 @@ namespace InterconnectMapper
 
             // The settings file is flushed and closed before the starter is launched, so the
             // generator finds it complete.
-            StreamWriter sr = new StreamWriter(Path.Combine(temppath, "DataConnectionCreator.txt"));
+            StreamWriter settingsfile = new StreamWriter(Path.Combine(temppath, "DataConnectionCreator.txt"));
 
-            sr.WriteLine(3.ToString());
-            sr.WriteLine("Application " + application);
-            sr.WriteLine("source " + mappingfilename1 + "-" + mappingfilename1);
-            sr.WriteLine("source " + mappingfilename2 + "-" + mappingfilename2);
-            sr.Flush();
-            sr.Close();
+            settingsfile.WriteLine(3.ToString());
+            settingsfile.WriteLine("Application " + application);
+            settingsfile.WriteLine("source " + mappingfilename1 + "-" + mappingfilename1);
+            settingsfile.WriteLine("source " + mappingfilename2 + "-" + mappingfilename2);
+            settingsfile.Flush();
+            settingsfile.Close();
 
 
 

@@ -123,7 +123,7 @@ namespace InterconnectMapper
 
             if (tempdb != null)
             {
-                List<IndexAndText> dd = tempdb.find_per_Descript_00_start(Descript.Text);
+                List<IndexAndText> dd = tempdb.find_per_Descript_start(Descript.Text);
                 if (dd.Count > 0)
                     foreach (IndexAndText index_text in dd)
                     {
