@@ -8,33 +8,33 @@ namespace InterconnectMapper
     public static class Docmaker
     {
         /// <summary>
-        /// Cell attributes that highlight an invalid field; ok also carries a data value, ok2 only
-        /// the class.
+        /// Cell attributes that highlight an invalid field; invalidCell also carries a data value,
+        /// unusedCell only the class.
         /// </summary>
-        static Dictionary<string,string> ok = new Dictionary<string, string>
+        static Dictionary<string,string> invalidCell = new Dictionary<string, string>
         {
             { "class" , "highlight"},
             { "data" , "SIP"}
         };
-        static Dictionary<string,string> ok2 = new Dictionary<string, string>
+        static Dictionary<string,string> unusedCell = new Dictionary<string, string>
         {
             { "class" , "highlight"}
         };
 
-        static Dictionary<string, string> urgent = new Dictionary<string, string>
+        static Dictionary<string, string> addressColumn = new Dictionary<string, string>
         {
             { "style" , "color: #ff0000;" },
             { "title" , "urgent" },
             { "align" , "center" }
         };
 
-        static Dictionary<string, string> ok3 = new Dictionary<string, string>
+        static Dictionary<string, string> blockRxIdColumn = new Dictionary<string, string>
         {
             { "style" , "color: #ff0000;" },
             { "title" , "urgent" }
         };
 
-        static Dictionary<string, string> ok4 = new Dictionary<string, string>
+        static Dictionary<string, string> blockTxIdColumn = new Dictionary<string, string>
         {
             { "style" , "color: #ff0000;" },
             { "title" , "urgent" },
@@ -47,9 +47,9 @@ namespace InterconnectMapper
         /// </summary>
         static Dictionary<string, Dictionary<string, string>> intendedcolumns = new Dictionary<string, Dictionary<string, string>>
         {
-            { "Address",urgent },
-            { "Block_rx_id",ok3 },
-            { "Block_tx_id",ok4 }
+            { "Address",addressColumn },
+            { "Block_rx_id",blockRxIdColumn },
+            { "Block_tx_id",blockTxIdColumn }
         };
 
         static List<string> header = new List<string>
@@ -118,11 +118,11 @@ namespace InterconnectMapper
             // Returns the first text in list order that begins with the given prefix, or an empty
             // string when none does; a prefix shared by several texts always resolves to the
             // earliest.
-            foreach (string key in texts)
+            foreach (string text in texts)
             {
-                if (key.StartsWith(start_of_text))
+                if (text.StartsWith(start_of_text))
                 {
-                    retvalue = key;
+                    retvalue = text;
                     break;
                 }
             }
@@ -143,21 +143,21 @@ namespace InterconnectMapper
             int i = 0;
             foreach (string part in parts)
             {
-                string tmp = "";
+                string piece = "";
 
                 // Only pieces that start with digits are looked up. The index still counts every
                 // piece, matched or not, so the printed numbers keep their position within the name.
                 if (LMnameSearch.IsMatch(part))
                 {
-                    tmp = "<span style=\"text-align:center;\">" + i.ToString() + "</span> " + findFullText(part, current_member, writeable, false);
+                    piece = "<span style=\"text-align:center;\">" + i.ToString() + "</span> " + findFullText(part, current_member, writeable, false);
                     
                     if (retval == "")
                     {
-                        retval = tmp;
+                        retval = piece;
                     }
                     else
                     {
-                        retval += " <br> " + tmp;
+                        retval += " <br> " + piece;
                     }
                 }
                 
@@ -205,16 +205,16 @@ namespace InterconnectMapper
 
             foreach (data_SENDER sender in current_member.Senders)
             {
-                string myOk = "";
+                string receivers = "";
                 int addr = sender.Address.value_asInt;
                 // Scans every receiving member for a receive block whose Id equals this sender's
                 // Id and collects each one holding the same integer address, so one value can list
                 // several receivers, such as "@RX-3, RX-5".
-                foreach (Member key in MainWindow.Plant.Members)
+                foreach (Member member in MainWindow.Plant.Members)
                 {
-                    if (key.DoesReceive)
+                    if (member.DoesReceive)
                     {
-                        foreach (Receive_block rx in key.Receiveblocks)
+                        foreach (Receive_block rx in member.Receiveblocks)
                         {
                             if (rx.Id == current_member.Id)
                             {
@@ -222,13 +222,13 @@ namespace InterconnectMapper
                                 {
                                     if (rcv.Address.value_asInt == addr )
                                     {
-                                        if (myOk == "")
+                                        if (receivers == "")
                                         {
-                                            myOk = "@RX-" + key.Id.ToString();
+                                            receivers = "@RX-" + member.Id.ToString();
                                         }
                                         else
                                         {
-                                            myOk += ", RX-" + key.Id.ToString();
+                                            receivers += ", RX-" + member.Id.ToString();
                                         }
                                     }
                                 }
@@ -284,8 +284,8 @@ namespace InterconnectMapper
                 
 
                 // The eight texts, spans and attribute dictionaries line up with the eight columns
-                // in header; a null dictionary leaves the cell plain, while ok marks an invalid
-                // field and ok2 marks a value no receiver takes.
+                // in header; a null dictionary leaves the cell plain, while invalidCell marks an
+                // invalid field and unusedCell marks a value no receiver takes.
                 make.TableLine(new List<string> { addr_x,
                                                    sender.Address.value,
                                                    sender.Datatype.value,
@@ -293,16 +293,16 @@ namespace InterconnectMapper
                                                    sender.FactorOffset.value,
                                                    s,
                                                    sender.Comment.value, 
-                                                   myOk != "" ? myOk : "not used!"}, new List<int> { 1, 1, 1, 1, 1, 1, 1, 1 }, null,
+                                                   receivers != "" ? receivers : "not used!"}, new List<int> { 1, 1, 1, 1, 1, 1, 1, 1 }, null,
                                                    new List<Dictionary<string,string>>{ 
                                                            null,
 
-                                                           sender.IsValid("Address") ? null : ok, 
-                                                           sender.IsValid("Datatype") ? null : ok, 
-                                                           sender.IsValid("Endianness") ? null : ok, 
-                                                           sender.IsValid("FactorOffset") ? null : ok, 
-                                                           sender.IsValid("Source") ? null : ok, null, 
-                                                           myOk != "" ? null : ok2 });
+                                                           sender.IsValid("Address") ? null : invalidCell, 
+                                                           sender.IsValid("Datatype") ? null : invalidCell, 
+                                                           sender.IsValid("Endianness") ? null : invalidCell, 
+                                                           sender.IsValid("FactorOffset") ? null : invalidCell, 
+                                                           sender.IsValid("Source") ? null : invalidCell, null, 
+                                                           receivers != "" ? null : unusedCell });
 
             }
 
@@ -333,14 +333,14 @@ namespace InterconnectMapper
                     string sender = "";
                     bool isSender = false;
 
-                    foreach (Member key in MainWindow.Plant.Members)
+                    foreach (Member member in MainWindow.Plant.Members)
                     {
                         // A receiver is matched only against the member whose Id equals the
                         // receive block's Id, and the first sender with an equal integer address
                         // ends both loops.
-                        if (key.DoesSend && key.Id == rx.Id) 
+                        if (member.DoesSend && member.Id == rx.Id) 
                         {
-                            foreach (data_SENDER source in key.Senders)
+                            foreach (data_SENDER source in member.Senders)
                             {
                                 if (target.Address.value_asInt == source.Address.value_asInt)
                                 {
@@ -400,13 +400,13 @@ namespace InterconnectMapper
                                                   text,
                                                   target.Comment.value,
                                                   (sender != "" ? sender : "not received!" )+  "<br>" + "Timeout: " + rx.Timeout.ToString() + "<br><br>" }, new List<int> { 1, 1, 1, 1, 1, 1, 1 }, null,
-                                                  new List<Dictionary<string,string>>{   target.IsValid("Address") ? null : ok,
-                                                                                         target.IsValid("Datatype") ? null : ok,
-                                                                                         target.IsValid("Endianness") ? null : ok,
-                                                                                         target.IsValid("FactorOffset") ? null : ok,
-                                                                                         target.IsValid("Target") ? null : ok,
+                                                  new List<Dictionary<string,string>>{   target.IsValid("Address") ? null : invalidCell,
+                                                                                         target.IsValid("Datatype") ? null : invalidCell,
+                                                                                         target.IsValid("Endianness") ? null : invalidCell,
+                                                                                         target.IsValid("FactorOffset") ? null : invalidCell,
+                                                                                         target.IsValid("Target") ? null : invalidCell,
                                                                                          null, 
-                                                                                         sender != "" ? null : ok });
+                                                                                         sender != "" ? null : invalidCell });
                     
                 }
                 make.endTable();
