@@ -106,7 +106,7 @@ namespace InterconnectMapper
                 case ("INT"):
                     try
                     {
-                        int i = int.Parse(txt);
+                        int.Parse(txt);
                         return true;
                     }
                     catch (Exception)

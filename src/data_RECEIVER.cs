@@ -143,49 +143,49 @@ namespace InterconnectMapper
         {
             valid = false;
             data = new data_RECEIVER();
-            string[] array = line.Split(new char[]
+            string[] tokens = line.Split(new char[]
             {
                 ' '
             }, StringSplitOptions.RemoveEmptyEntries);
             // Write puts "* " before the tag; it is skipped.
-            if (array.Count<string>() > 0 && array[0] == "*")
+            if (tokens.Count() > 0 && tokens[0] == "*")
             {
-                array = array.Skip(1).ToArray<string>();
+                tokens = tokens.Skip(1).ToArray();
             }
             // A line needs at least six space-separated tokens: the "RECEIVER:" tag, address,
             // datatype, endianness, factor/offset and target. Any shorter line, or one with
             // another tag, is rejected with valid left false.
-            if (array.Count<string>() < 6 || array[0] != "RECEIVER:")
+            if (tokens.Count() < 6 || tokens[0] != "RECEIVER:")
             {
                 return "";
             }
-            if (dataElement.is_valid("uint8", array[1]))
+            if (dataElement.is_valid("uint8", tokens[1]))
             {
-                data.Address = new dataElement(array[1], "uint8");
+                data.Address = new dataElement(tokens[1], "uint8");
             }
             else
             {
                 return "";
             }
-            if (dataElement.is_valid("UWORD", array[2]))
+            if (dataElement.is_valid("UWORD", tokens[2]))
             {
-                data.Datatype = new dataElement(array[2], "UWORD");
+                data.Datatype = new dataElement(tokens[2], "UWORD");
             }
             else
             {
                 return "";
             }
-            if (dataElement.is_valid("WORD", array[3]))
+            if (dataElement.is_valid("WORD", tokens[3]))
             {
-                data.Endianness = new dataElement(array[3], "WORD");
+                data.Endianness = new dataElement(tokens[3], "WORD");
             }
             else
             {
                 return "";
             }
-            if (dataElement.is_valid("float", array[4]))
+            if (dataElement.is_valid("float", tokens[4]))
             {
-                data.FactorOffset = new dataElement(array[4], "float");
+                data.FactorOffset = new dataElement(tokens[4], "float");
             }
             else
             {
@@ -193,45 +193,45 @@ namespace InterconnectMapper
             }
             // The sixth token may carry a bracketed fallback, as in "name[value]", which splits
             // into the target and the error value; Write sets it off as the next token, " [value]".
-            // A token of only brackets leaves array2 empty and array2[0] throws.
-            string[] array2 = array[5].Split(new char[]
+            // A token of only brackets leaves targetParts empty and targetParts[0] throws.
+            string[] targetParts = tokens[5].Split(new char[]
             {
                 '[',
                 ']'
             }, StringSplitOptions.RemoveEmptyEntries);
-            if (array2.Count<string>() == 1 && array.Count<string>() > 6 && array[6].StartsWith("["))
+            if (targetParts.Count() == 1 && tokens.Count() > 6 && tokens[6].StartsWith("["))
             {
-                array2 = new string[] { array2[0], array[6].Trim('[', ']') };
+                targetParts = new string[] { targetParts[0], tokens[6].Trim('[', ']') };
             }
             // The target kinds are tried in a fixed order, string then signal then input then
-            // output, so the first kind that accepts the text decides the stored kind.
-            string text = array2[0];
-            if (dataElement.is_valid("string", text))
+            // output, so the first kind that accepts the target decides the stored kind.
+            string target = targetParts[0];
+            if (dataElement.is_valid("string", target))
             {
-                data.Target = new dataElement(text, "string");
+                data.Target = new dataElement(target, "string");
             }
-            else if (dataElement.is_valid("signal", text))
+            else if (dataElement.is_valid("signal", target))
             {
-                data.Target = new dataElement(text, "signal");
+                data.Target = new dataElement(target, "signal");
             }
-            else if (dataElement.is_valid("input", text))
+            else if (dataElement.is_valid("input", target))
             {
-                data.Target = new dataElement(text, "input");
+                data.Target = new dataElement(target, "input");
             }
-            else if (dataElement.is_valid("output", text))
+            else if (dataElement.is_valid("output", target))
             {
-                data.Target = new dataElement(text, "output");
+                data.Target = new dataElement(target, "output");
             }
             else
             {
                 return "";
             }
-            if (array2.Count<string>() > 1)
+            if (targetParts.Count() > 1)
             {
-                string text2 = array2[1];
-                if (dataElement.is_valid("string", text2))
+                string errorValue = targetParts[1];
+                if (dataElement.is_valid("string", errorValue))
                 {
-                    data.ErrorValue = new dataElement(text2, "string");
+                    data.ErrorValue = new dataElement(errorValue, "string");
                 }
                 else
                 {
@@ -242,23 +242,23 @@ namespace InterconnectMapper
             {
                 data.ErrorValue = new dataElement("", "string");
             }
-            string text3 = "";
+            string comment = "";
             // A comment is only looked for when a seventh token exists. It is everything after the
             // first double quote in the raw line, so its inner spaces survive, but a quote inside
             // the target token would be taken as the start.
-            if (array.Count<string>() > 6)
+            if (tokens.Count() > 6)
             {
-                int num = line.IndexOf('"');
-                if (num >= 0)
+                int quoteIndex = line.IndexOf('"');
+                if (quoteIndex >= 0)
                 {
-                    string text4 = line.Substring(num);
-                    if (text4.Length > 1)
+                    string rest = line.Substring(quoteIndex);
+                    if (rest.Length > 1)
                     {
-                        text3 = text4.Substring(1);
+                        comment = rest.Substring(1);
                     }
                 }
             }
-            data.Comment = new dataElement(text3, "string");
+            data.Comment = new dataElement(comment, "string");
             valid = true;
             // Every outcome returns an empty string, so callers must read valid, not the return
             // value, to tell success from failure.
@@ -269,49 +269,49 @@ namespace InterconnectMapper
         {
             // Write emits the layout that parse reads back. The comment gets an opening quote and
             // no closing one, matching parse, which keeps everything after the quote.
-            string text = "* RECEIVER: " + this.Address.value + " " + this.Datatype.value + " " + this.Endianness.value + " " + this.FactorOffset.value + " " + this.Target.value;
+            string output = "* RECEIVER: " + this.Address.value + " " + this.Datatype.value + " " + this.Endianness.value + " " + this.FactorOffset.value + " " + this.Target.value;
             if (this.ErrorValue.value != "")
             {
-                text = text + " [" + this.ErrorValue.value + "]";
+                output = output + " [" + this.ErrorValue.value + "]";
             }
             if (this.Comment.value != "")
             {
-                text = text + " \"" + this.Comment.value;
+                output = output + " \"" + this.Comment.value;
             }
-            return text;
+            return output;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void CheckValidity()
         {
-            List<string> list = new List<string>();
-            Dictionary<string, bool> dictionary = new Dictionary<string, bool>();
-            base.AddError_generic(list, ref dictionary, this.Address, "Address");
-            base.AddError_generic(list, ref dictionary, this.Datatype, "Datatype");
-            base.AddError_generic(list, ref dictionary, this.Endianness, "Endianness");
-            base.AddError_generic(list, ref dictionary, this.FactorOffset, "FactorOffset");
-            base.AddError_generic(list, ref dictionary, this.Target, "Target");
+            List<string> errorList = new List<string>();
+            Dictionary<string, bool> validity = new Dictionary<string, bool>();
+            base.AddError_generic(errorList, ref validity, this.Address, "Address");
+            base.AddError_generic(errorList, ref validity, this.Datatype, "Datatype");
+            base.AddError_generic(errorList, ref validity, this.Endianness, "Endianness");
+            base.AddError_generic(errorList, ref validity, this.FactorOffset, "FactorOffset");
+            base.AddError_generic(errorList, ref validity, this.Target, "Target");
             // Address must lie between 0 and 243. Any bound check happens inside
             // AddError_OutOfRange, not here.
-            this.AddError_OutOfRange(list, ref dictionary, this.Address, "Address", 0.0, 243.0);
+            this.AddError_OutOfRange(errorList, ref validity, this.Address, "Address", 0.0, 243.0);
             // The sender cross-check runs only when an active receive block is set. Otherwise the
             // Id entry is never written to the validity map.
             if (Plant.activeReceiveblock_RECEIVER != null)
             {
-                this.AddError_NoMatchingSender(list, ref dictionary, "Id", Plant.activeReceiveblock_RECEIVER.Id);
+                this.AddError_NoMatchingSender(errorList, ref validity, "Id", Plant.activeReceiveblock_RECEIVER.Id);
             }
             // Validity and Errorlist are replaced wholesale on each check, so errors from an
             // earlier run never linger.
-            this.Validity = dictionary;
-            this.Errorlist = list;
+            this.Validity = validity;
+            this.Errorlist = errorList;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddError_NoMatchingSender(List<string> errorlist, ref Dictionary<string, bool> validity, string name, int Sender_Id)
         {
-            int num;
+            int index;
             // The receive block's Id selects the member whose senders are searched. No member with
             // that Id fails at once without looking at addresses.
-            Member elementWithCertainId = Helpers.GetElementWithCertainId(Plant.Members, Sender_Id, out num);
-            if (elementWithCertainId == null)
+            Member senderMember = Helpers.GetElementWithCertainId(Plant.Members, Sender_Id, out index);
+            if (senderMember == null)
             {
                 errorlist.Add(string.Concat(new string[]
                 {
@@ -327,7 +327,7 @@ namespace InterconnectMapper
             // Senders are matched by address value alone. The first match whose endianness or
             // datatype differs ends the check with a single error, and later matches are not
             // examined.
-            foreach (object current in elementWithCertainId.Senders.Where(delegate (object a)
+            foreach (object current in senderMember.Senders.Where(delegate (object a)
             {
                 dynamic candidate = a;
                 return candidate.Address.value_asInt == this.Address.value_asInt;

@@ -49,7 +49,7 @@ namespace InterconnectMapper
     {
       // True only for the title line, which ends the header. Field lines and unknown lines return
       // false and leave other fields as they are.
-      bool flag = false;
+      bool is_read_complete = false;
       // Only the first marker that matches is used. A line such as a comment that also holds
       // "GUID: " is stored as the Guid, so keep this order in mind when adding markers.
       if (data_header_SENDER.rex_GUID.IsMatch(line))
@@ -71,14 +71,14 @@ namespace InterconnectMapper
       else if (data_header_SENDER.rex_Sender.IsMatch(line))
         header.Sender = int.Parse(data_header_SENDER.rex_Sender.Replace(line, LiteralDecryptor.Decrypt(524)));
       else if (data_header_SENDER.rex_Cycle.IsMatch(line))
-        header.Cycle = double.Parse(data_header_SENDER.rex_Cycle.Replace(line, LiteralDecryptor.Decrypt(524)), (IFormatProvider) CultureInfo.InvariantCulture);
+        header.Cycle = double.Parse(data_header_SENDER.rex_Cycle.Replace(line, LiteralDecryptor.Decrypt(524)), CultureInfo.InvariantCulture);
       else if (data_header_SENDER.rex_size_SENDER.IsMatch(line))
         header.size_SENDER = int.Parse(data_header_SENDER.rex_size_SENDER.Replace(line, LiteralDecryptor.Decrypt(524)));
       else if (data_header_SENDER.rex_TITLE.IsMatch(line))
-        flag = true;
+        is_read_complete = true;
       // Handoff, Sender and size use int.Parse and Cycle uses double.Parse, so a malformed number
       // throws instead of returning.
-      return flag;
+      return is_read_complete;
     }
 
     /// <summary>
@@ -97,7 +97,7 @@ namespace InterconnectMapper
       LiteralDecryptor.Decrypt(1396) + this.comment,
       LiteralDecryptor.Decrypt(1416) + this.System_ID,
       LiteralDecryptor.Decrypt(2062) + this.Sender.ToString(),
-      LiteralDecryptor.Decrypt(2080) + this.Cycle.ToString((IFormatProvider) CultureInfo.InvariantCulture),
+      LiteralDecryptor.Decrypt(2080) + this.Cycle.ToString(CultureInfo.InvariantCulture),
       LiteralDecryptor.Decrypt(2096) + this.size_SENDER.ToString(),
       LiteralDecryptor.Decrypt(1486)
     };
