@@ -56,11 +56,11 @@ namespace InterconnectMapper
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                object it = GetValue(Selectors_Property);
+                object value = GetValue(Selectors_Property);
                 // The registered default is null, so an unset property reads as null, and the
                 // control then shows Replace and Add.
-                if (it == null) return "replace,add";
-                return (string)it;
+                if (value == null) return "replace,add";
+                return (string)value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set

@@ -28,15 +28,15 @@ namespace InterconnectMapper
         /// </summary>
         public override void InitManagers()
         {
-            Boolean fl_a = false;
-            Package package_b = null;
+            Boolean fitsHandoff = false;
+            Package package = null;
             // Source choices come from the package matching the active member's Handoff; without
             // an active member or a matching package, every Source list stays empty.
-            if (activeMember != null) fl_a = Plant.thePackages.Available(activeMember.Handoff, out package_b);
+            if (activeMember != null) fitsHandoff = Plant.thePackages.Available(activeMember.Handoff, out package);
             input_Source.input_A.theCombo.Items.Clear();
-            if (fl_a)
+            if (fitsHandoff)
             {
-                foreach (ManagerValuesInfo valuesInfo_a in package_b.theAMEnum)
+                foreach (ManagerValuesInfo valuesInfo_a in package.theAMEnum)
                 {
                     input_Source.input_A.theCombo.Items.Add(valuesInfo_a.nameForGUI);
                 }
@@ -63,11 +63,11 @@ namespace InterconnectMapper
             input_Source.input_B.theCombo_13.Items.Clear();
             input_Source.input_B.theCombo_14.Items.Clear();
             input_Source.input_B.theCombo_15.Items.Clear();
-            if (fl_a)
+            if (fitsHandoff)
             {
                 // All sixteen B combos get the same list in the same order, so an index picked in
                 // any one of them names the same theLMEnum entry.
-                foreach (ManagerValuesInfo valuesInfo_b in package_b.theLMEnum)
+                foreach (ManagerValuesInfo valuesInfo_b in package.theLMEnum)
                 {
                     string text = valuesInfo_b.nameForGUI;
                     input_Source.input_B.theCombo_00.Items.Add(text);
@@ -125,13 +125,13 @@ namespace InterconnectMapper
             // the indicators match what was just loaded.
             lv_data.CheckValidity();
 
-            // The Validity keys must match the field names exactly, since the dynamic lookup only
+            // The Validity keys must match the field names exactly, since a missing key only
             // fails at run time. Comment gets no validity indicator.
-            input_Address.SetValidity(((dynamic)theDataset).Validity["Address"]);
-            input_Datatype.SetValidity(((dynamic)theDataset).Validity["Datatype"]);
-            input_Endianness.SetValidity(((dynamic)theDataset).Validity["Endianness"]);
-            input_FactorOffset.SetValidity(((dynamic)theDataset).Validity["FactorOffset"]);
-            input_Source.SetValidity(((dynamic)theDataset).Validity["Source"]);
+            input_Address.SetValidity(lv_data.Validity["Address"]);
+            input_Datatype.SetValidity(lv_data.Validity["Datatype"]);
+            input_Endianness.SetValidity(lv_data.Validity["Endianness"]);
+            input_FactorOffset.SetValidity(lv_data.Validity["FactorOffset"]);
+            input_Source.SetValidity(lv_data.Validity["Source"]);
         }
 
         /// <summary>
