@@ -64,39 +64,39 @@ namespace InterconnectMapper
             }
         }
 
-        private string Find_s1(string[] ss, string s)
+        private string FormatIndexText(string[] texts, string indexText)
         {
-            // Builds "index : name (part2part3)"; without an index the prefix is left out. ss
+            // Builds "index : name (part2part3)"; without an index the prefix is left out. texts
             // needs at least four entries.
-            if (s != "") return s + " : " + ss[1] + " (" + ss[2] + ss[3] + ")";
-            else return ss[1] + " (" + ss[2] + ss[3] + ")";
+            if (indexText != "") return indexText + " : " + texts[1] + " (" + texts[2] + texts[3] + ")";
+            else return texts[1] + " (" + texts[2] + texts[3] + ")";
         }
 
         private void theIndex_TextChanged(object sender, TextChangedEventArgs e)
         {
 
-            Database tempdb = null;
-            int num = -1;
+            Database database = null;
+            int handoff = -1;
             if (IsInSender)
             {
                 if (Plant.activeMember_SENDER != null)
-                    num = Plant.activeMember_SENDER.Handoff;
+                    handoff = Plant.activeMember_SENDER.Handoff;
             }
             else
             {
                 if (Plant.activeMember_RECEIVER != null)
-                    num = Plant.activeMember_RECEIVER.Handoff;
+                    handoff = Plant.activeMember_RECEIVER.Handoff;
             }
 
-            // num stays -1 when no active member exists, and then no package is found and the
-            // description stays unchanged.
-            if (Plant.thePackages.AllPackages.Keys.Contains(num))
-                tempdb = Plant.thePackages.AllPackages[num].theDatabase;
+            // handoff stays -1 when no active member exists, and then no package is found and
+            // the description stays unchanged.
+            if (Plant.thePackages.AllPackages.Keys.Contains(handoff))
+                database = Plant.thePackages.AllPackages[handoff].theDatabase;
 
-            if (tempdb != null)
+            if (database != null)
             {
-                string[] s = tempdb.findDescript(theIndex.Text);
-                Descript.Text = Find_s1(s, "");
+                string[] texts = database.findDescript(theIndex.Text);
+                Descript.Text = FormatIndexText(texts, "");
             }
         }
 
@@ -105,29 +105,29 @@ namespace InterconnectMapper
             // The list is cleared first, so it is left empty when no database is available.
             indexTexts.Items.Clear();
 
-            Database tempdb = null;
-            int num = -1;
+            Database database = null;
+            int handoff = -1;
             if (IsInSender)
             {
                 if (Plant.activeMember_SENDER != null)
-                    num = Plant.activeMember_SENDER.Handoff;
+                    handoff = Plant.activeMember_SENDER.Handoff;
             }
             else
             {
                 if (Plant.activeMember_RECEIVER != null)
-                    num = Plant.activeMember_RECEIVER.Handoff;
+                    handoff = Plant.activeMember_RECEIVER.Handoff;
             }
-            Package fitsYour;
-            if (Plant.thePackages.Available(num, out fitsYour))
-                tempdb = fitsYour.theDatabase;
+            Package package;
+            if (Plant.thePackages.Available(handoff, out package))
+                database = package.theDatabase;
 
-            if (tempdb != null)
+            if (database != null)
             {
-                List<IndexAndText> dd = tempdb.find_per_Descript_start(Descript.Text);
-                if (dd.Count > 0)
-                    foreach (IndexAndText index_text in dd)
+                List<IndexAndText> matches = database.find_per_Descript_start(Descript.Text);
+                if (matches.Count > 0)
+                    foreach (IndexAndText index_text in matches)
                     {
-                        indexTexts.Items.Add(Find_s1(index_text.text, index_text.index));
+                        indexTexts.Items.Add(FormatIndexText(index_text.text, index_text.index));
                     }
             }
         }
@@ -138,13 +138,13 @@ namespace InterconnectMapper
             {
                 // Splits on ':' so the index comes before the first colon; a colon inside the
                 // description cuts it short. The spaces around " : " are trimmed off.
-                string[] s = (indexTexts.SelectedItem.ToString()).Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
-                if (s.Count() > 1)
+                string[] parts = (indexTexts.SelectedItem.ToString()).Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
+                if (parts.Count() > 1)
                 {
-                    Descript.Text = s[1].Trim();
+                    Descript.Text = parts[1].Trim();
                     // Setting the index text runs theIndex_TextChanged, which rewrites the
                     // description from the database.
-                    theIndex.Text = s[0].Trim();
+                    theIndex.Text = parts[0].Trim();
                 }
             }
         }

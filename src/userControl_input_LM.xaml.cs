@@ -24,15 +24,15 @@ namespace InterconnectMapper
       {
         if (Plant.activeReceiveblock_RECEIVER != null)
         {
-          dataElement t = Plant.activeReceiveblock_RECEIVER.Timeoutflag;
-          if (t.type_shortcut == "timeout")
+          dataElement flag = Plant.activeReceiveblock_RECEIVER.Timeoutflag;
+          if (flag.type_shortcut == "timeout")
           {
             // Takes what the setter stored after "[LM]" and picks the first combo item starting
             // with it.
-            string v = t.value.Substring(4);
+            string key = flag.value.Substring(4);
             foreach (var item in theCombo.Items)
             {
-              if (item.ToString().StartsWith(v))
+              if (item.ToString().StartsWith(key))
               {
                 return (item.ToString());
               }

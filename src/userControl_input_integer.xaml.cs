@@ -24,18 +24,17 @@ namespace InterconnectMapper
     {
       get
       {
-        string r = entry;
 
 
         // Entry is checked on every read, so an invalid value is handed out as an empty string
         // rather than as typed.
-        if (!dataElement.is_valid("timer_10_to_value", r))
+        if (!dataElement.is_valid("timer_10_to_value", entry))
         {
           return "";
         }
         else
         {
-          return r;
+          return entry;
         }
       }
       set

@@ -24,15 +24,14 @@ namespace InterconnectMapper
     {
       get
       {
-        string r = entry;
         // Text that fails the string check is returned as empty instead of as stored.
-        if (!dataElement.is_valid("string", r))
+        if (!dataElement.is_valid("string", entry))
         {
           return "";
         }
         else
         {
-          return r;
+          return entry;
         }
       }
       set
