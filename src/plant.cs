@@ -1055,8 +1055,8 @@ namespace InterconnectMapper
                     {
                         foreach (data_RECEIVER rcvdata in BlocktoCopy.Receivers)
                         {
-                            data_RECEIVER temp = new data_RECEIVER(rcvdata);
-                            this.AddReceivedataToReceiver(temp, memb, BlocktoCopy.Id);
+                            data_RECEIVER copy = new data_RECEIVER(rcvdata);
+                            this.AddReceivedataToReceiver(copy, memb, BlocktoCopy.Id);
                         }
                         memb.InvokePropertyChanged(MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(7132));
                     }
@@ -1073,24 +1073,24 @@ namespace InterconnectMapper
                 Member memb = Helpers.GetElementWithCertainId(Members, IdToCopyTo, out int ReceiveArrayIndex) as Member;
                 foreach (data_SENDER senddata in MemberToCopy.Senders)
                 {
-                    var tempAddr = senddata.Address.value_asInt;
+                    var address = senddata.Address.value_asInt;
                     bool contained = false;
                     foreach (data_SENDER i in memb.Senders)
                     {
                         // Entries are matched by numeric address. A sender whose address already
                         // exists on the target is skipped, not overwritten.
-                        if (i.Address.value_asInt == tempAddr) { contained = true; break; }
+                        if (i.Address.value_asInt == address) { contained = true; break; }
                     }
                     if (!contained)
                     {
-                        data_SENDER temp = new data_SENDER();
-                        temp.Address = new dataElement(senddata.Address);
-                        temp.Datatype = new dataElement(senddata.Datatype);
-                        temp.Endianness = new dataElement(senddata.Endianness);
-                        temp.FactorOffset = new dataElement(senddata.FactorOffset);
-                        temp.Source = new dataElement(senddata.Source);
-                        temp.Comment = new dataElement(senddata.Comment);
-                        memb.Senders.Add(temp);
+                        data_SENDER copy = new data_SENDER();
+                        copy.Address = new dataElement(senddata.Address);
+                        copy.Datatype = new dataElement(senddata.Datatype);
+                        copy.Endianness = new dataElement(senddata.Endianness);
+                        copy.FactorOffset = new dataElement(senddata.FactorOffset);
+                        copy.Source = new dataElement(senddata.Source);
+                        copy.Comment = new dataElement(senddata.Comment);
+                        memb.Senders.Add(copy);
                     }
                 }
                 memb.InvokePropertyChanged(MtTn43WiHZFsYMD38Ij.mnlhSIWIQef5LS8ntxt.LDFOKeNyAv(7112));
